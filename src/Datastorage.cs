@@ -908,9 +908,8 @@ namespace QuavaRo
 
         public static void ListeSpeichern(String Datei)
         {
-            // Expects a path containing a backslash. A bare file name makes LastIndexOf return -1,
-            // and Substring then throws.
-            String Dir = Datei.Substring(0, Datei.LastIndexOf("\\"));
+            // The folder of the full path, whichever separator the path uses.
+            String Dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Datei));
             if (!System.IO.Directory.Exists(Dir))
                 System.IO.Directory.CreateDirectory(Dir);
 
@@ -1041,7 +1040,7 @@ namespace QuavaRo
         /// <param name="Datei">Dateiname der Datei</param>
         public static void ListeLaden(String Datei)
         {
-            String Dir = Datei.Substring(0, Datei.LastIndexOf("\\"));
+            String Dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Datei));
 
             #region Datenbank - Vorbereitung
 

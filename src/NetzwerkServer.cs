@@ -361,7 +361,7 @@ namespace QuavaRo
                             // Cipher einrichten
                             TripleDESCryptoServiceProvider tDes = new TripleDESCryptoServiceProvider();
                             MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-                            byte[] md5Key = md5.ComputeHash(new UTF8Encoding().GetBytes(Settings.Default.Passwort));
+                            byte[] md5Key = md5.ComputeHash(new UTF8Encoding().GetBytes(Properties.Settings.Default.Passwort));
                             tDes.Key = md5Key;
                             tDes.Mode = CipherMode.ECB;
                             tDes.Padding = PaddingMode.PKCS7;
@@ -523,7 +523,7 @@ namespace QuavaRo
                 // Cipher einrichten
                 TripleDESCryptoServiceProvider tDes = new TripleDESCryptoServiceProvider();
                 MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-                var md5Key = md5.ComputeHash(new UTF8Encoding().GetBytes(Settings.Default.Passwort));
+                var md5Key = md5.ComputeHash(new UTF8Encoding().GetBytes(Properties.Settings.Default.Passwort));
                 tDes.Key = md5Key;
                 tDes.Mode = CipherMode.ECB;
                 tDes.Padding = PaddingMode.PKCS7;

@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Resources;
 using System.Text;
@@ -163,6 +167,7 @@ namespace QuavaRo
                     // then keep their current contents.
                     if (!(NummerGef.Equals("")))
                     {
+                        txtAusgangNummer.Text = NummerGef;
                         cboZielkrankenhaus.Text = Datastorage.Personen[NummerGef].Zielkrankenhaus;
                         lblAusgangFachrichtung.Text = Datastorage.Personen[NummerGef].Fachrichtung;
                         // Intubiert is stored as the text "true" or "false", not as a bool.
@@ -615,6 +620,871 @@ namespace QuavaRo
                 MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
+
+        #region "Start und Ende"
+
+        /// <summary>
+        /// Multicast zum Finden der anderen Stationen
+        /// </summary>
+        private Multicast mc = new Multicast(9050);
+        private ParameterizedThreadStart ptsNetzwerkServer;
+        private Thread threadServer;
+        private int HeartbeatFehler = 0;
+        private string FehlermeldungOnline = "";
+        private ListViewColumnSorter lvwColumnSorter = new ListViewColumnSorter();
+        private int druckZeile = 0;
+
+        public frmMain()
+        {
+            InitializeComponent();
+        }
+
+        private void frmMain_Load(object sender, EventArgs e)
+        {
+            Datastorage.WorkPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "QuavaRo");
+            Datastorage.StartupPath = Application.StartupPath;
+            DatabaseApi.DatenbankAnlegen();
+            Datastorage.EinstellungenLaden();
+            Datastorage.WebAPI = new Online();
+            Datastorage.WebAPI.HostUrlSetzen(Properties.Settings.Default.OnlineHost);
+
+            tscbMode.Items.AddRange(Enum.GetNames(typeof(Datastorage.Standorte)));
+            tscbMode.SelectedIndex = (int)Datastorage.Standort;
+            selSichtungskategorie.Items.AddRange(Datastorage.Sichtungskategorien.ToArray());
+            tscbBetriebsmodus.SelectedIndex = (int)Datastorage.Betriebsmodus;
+            tstbSammelplatz.Text = Datastorage.Sammelplatz;
+            Datastorage.RettungsmittelLaden();
+            cboTransportmittel.Items.AddRange(Datastorage.Rettungsmittel.ToArray());
+            Datastorage.KrankenhaeuserLaden();
+            cboZielkrankenhaus.Items.AddRange(Datastorage.Krankenhaeuser.ToArray());
+            txtStaatBundesland.Text = Datastorage.Optionen.StaatBundesland;
+            lsvPersonen.ListViewItemSorter = lvwColumnSorter;
+
+            Datastorage.Eingang_Event += Datastorage_PersonEvent;
+            Datastorage.Aktualisierung_Event += Datastorage_PersonEvent;
+            Datastorage.Ausgang_Event += Datastorage_PersonEvent;
+            Datastorage.Personenliste_Event += Datastorage_Personenliste_Event;
+            Datastorage.ListeLaden_Event += Datastorage_ListeEvent;
+            Datastorage.ListeLeeren_Event += Datastorage_ListeEvent;
+            Settings.SettingsChanged += Optionen_SettingsChanged;
+            NetzwerkServer.InterfaceDown += RestartServer;
+
+            try
+            {
+                if (Datastorage.ListePersonenVorhanden())
+                {
+                    if (DialogResult.Yes.Equals(MessageBox.Show("Es sind Personen aus der letzten Sitzung gespeichert.\n\nSollen diese weiter verwendet werden?", "Personenliste", MessageBoxButtons.YesNo, MessageBoxIcon.Question)))
+                        Datastorage.ListeLaden();
+                    else
+                        Datastorage.ListeLeeren();
+                }
+                else if (Datastorage.ListePersonenVorhandenAlt())
+                {
+                    Datastorage.ListeLadenAlt();
+                }
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                MessageBox.Show("Die gespeicherte Personenliste konnte nicht geladen werden, weil das Passwort nicht passt.", "Personenliste", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            StatusAnzeigen();
+
+            NetzwerkStarten();
+            tmrOnline.Start();
+        }
+
+        private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            tmrPing.Stop();
+            tmrDatenabgleich.Stop();
+            tmrHeartbeat.Stop();
+            tmrOnline.Stop();
+            Datastorage.Eingang_Event -= Datastorage_PersonEvent;
+            Datastorage.Aktualisierung_Event -= Datastorage_PersonEvent;
+            Datastorage.Ausgang_Event -= Datastorage_PersonEvent;
+            Datastorage.Personenliste_Event -= Datastorage_Personenliste_Event;
+            Datastorage.ListeLaden_Event -= Datastorage_ListeEvent;
+            Datastorage.ListeLeeren_Event -= Datastorage_ListeEvent;
+            Settings.SettingsChanged -= Optionen_SettingsChanged;
+            NetzwerkServer.InterfaceDown -= RestartServer;
+
+            foreach (NetzwerkClient client in new List<NetzwerkClient>(Datastorage.NetzwerkClients.Values))
+            {
+                client.ConnectionClosed -= NetzwerkClient_ConnectionClosed;
+                if (client.Verbunden)
+                    client.Send(new Nachricht() { Nachrichtentyp = "bye" });
+                client.Disconnect();
+            }
+            Datastorage.NetzwerkClients.Clear();
+            NetzwerkServer.StopServer();
+            if (mc.Verbunden)
+                mc.Trennen();
+
+            Properties.Settings.Default.Save();
+            Datastorage.EinstellungenSpeichern(Datastorage.WorkPath + "\\quavaro2_settings.xml");
+        }
+
+        private void frmMain_Resize(object sender, EventArgs e)
+        {
+            pnlEingangFelder.Left = Math.Max(0, (pnlEingangsregistrierung.ClientSize.Width - pnlEingangFelder.Width) / 2);
+            pnlAusgangFelder.Left = Math.Max(0, (pnlAusregistierung.ClientSize.Width - pnlAusgangFelder.Width) / 2);
+        }
+
+        #endregion
+
+        #region "Personenliste und Status"
+
+        private void Datastorage_PersonEvent(Person person)
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { Datastorage_PersonEvent(person); }));
+                return;
+            }
+            PersonAnzeigen(person);
+            StatusAnzeigen();
+        }
+
+        private void Datastorage_Personenliste_Event(List<String> Nummern)
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { Datastorage_Personenliste_Event(Nummern); }));
+                return;
+            }
+            foreach (string nummer in Nummern)
+            {
+                if (Datastorage.Personen.ContainsKey(nummer))
+                    PersonAnzeigen(Datastorage.Personen[nummer]);
+            }
+            StatusAnzeigen();
+        }
+
+        private void Datastorage_ListeEvent()
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { Datastorage_ListeEvent(); }));
+                return;
+            }
+            lsvPersonen.BeginUpdate();
+            lsvPersonen.Items.Clear();
+            foreach (Person person in new List<Person>(Datastorage.Personen.Values))
+                PersonAnzeigen(person);
+            lsvPersonen.EndUpdate();
+            StatusAnzeigen();
+        }
+
+        /// <summary>
+        /// Eine Zeile je Person, die nicht gelöscht ist; der Name der Zeile ist die Nummer.
+        /// </summary>
+        private void PersonAnzeigen(Person person)
+        {
+            int index = lsvPersonen.Items.IndexOfKey(person.Nummer);
+            if (person.Geloescht)
+            {
+                if (index >= 0)
+                    lsvPersonen.Items.RemoveAt(index);
+                return;
+            }
+            ListViewItem item = new ListViewItem(new string[] { person.Nummer, person.Name, person.Vorname, person.GetLetzterEingang(), person.GetLetzterAusgang(),
+                person.GetAktuellerSammelplatz(), person.Sichtungskategorie, person.Fachrichtung, person.Transportmittel, person.Zielkrankenhaus }) { Name = person.Nummer };
+            if (index >= 0)
+                lsvPersonen.Items[index] = item;
+            else
+                lsvPersonen.Items.Add(item);
+        }
+
+        private void StatusAnzeigen()
+        {
+            Status status = Datastorage.StatusAktualisieren();
+            lblStatusGesamt.Text = status.PersonenGesamt.ToString();
+            lblStatusAktuell.Text = status.PersonenAktuell.ToString();
+            lblStatusTransportiert.Text = status.PersonenTransportiert.ToString();
+            lblStatusGesamt1.Text = status.PersonenKat1Gesamt.ToString();
+            lblStatusGesamt2.Text = status.PersonenKat2Gesamt.ToString();
+            lblStatusGesamt3.Text = status.PersonenKat3Gesamt.ToString();
+            lblStatusGesamt4.Text = status.PersonenKat4Gesamt.ToString();
+            lblStatusGesamtTot.Text = status.PersonenKatTotGesamt.ToString();
+            lblStatusGesamtBetreuung.Text = status.PersonenKatBetreuungGesamt.ToString();
+            lblStatusGesamtLeichtVerletzt.Text = status.PersonenKatLeichtVerletztGesamt.ToString();
+            lblStatusGesamtSchwerVerletzt.Text = status.PersonenKatSchwerVerletztGesamt.ToString();
+            lblStatusAktuell1.Text = status.PersonenKat1Aktuell.ToString();
+            lblStatusAktuell2.Text = status.PersonenKat2Aktuell.ToString();
+            lblStatusAktuell3.Text = status.PersonenKat3Aktuell.ToString();
+            lblStatusAktuell4.Text = status.PersonenKat4Aktuell.ToString();
+            lblStatusAktuellTot.Text = status.PersonenKatTotAktuell.ToString();
+            lblStatusAktuellBetreuung.Text = status.PersonenKatBetreuungAktuell.ToString();
+            lblStatusAktuellLeichtVerletzt.Text = status.PersonenKatLeichtVerletztAktuell.ToString();
+            lblStatusAktuellSchwerVerletzt.Text = status.PersonenKatSchwerVerletztAktuell.ToString();
+            lblStatusTransportiert1.Text = status.PersonenKat1Transportiert.ToString();
+            lblStatusTransportiert2.Text = status.PersonenKat2Transportiert.ToString();
+            lblStatusTransportiert3.Text = status.PersonenKat3Transportiert.ToString();
+            lblStatusTransportiert4.Text = status.PersonenKat4Transportiert.ToString();
+            lblStatusTransportiertTot.Text = status.PersonenKatTotTransportiert.ToString();
+            lblStatusTransportiertBetreuung.Text = status.PersonenKatBetreuungTransportiert.ToString();
+            lblStatusTransportiertLeichtVerletzt.Text = status.PersonenKatLeichtVerletztTransportiert.ToString();
+            lblStatusTransportiertSchwerVerletzt.Text = status.PersonenKatSchwerVerletztTransportiert.ToString();
+            lblStatusMaennlich.Text = status.Maennlich.ToString();
+            lblStatusWeiblich.Text = status.Weiblich.ToString();
+        }
+
+        private void lsvPersonen_ColumnClick(object sender, ColumnClickEventArgs e)
+        {
+            // Ein zweiter Klick auf dieselbe Spalte dreht die Reihenfolge um.
+            if (e.Column == lvwColumnSorter.SortColumn && lvwColumnSorter.Order == SortOrder.Ascending)
+                lvwColumnSorter.Order = SortOrder.Descending;
+            else
+                lvwColumnSorter.Order = SortOrder.Ascending;
+            lvwColumnSorter.SortColumn = e.Column;
+            lsvPersonen.Sort();
+        }
+
+        private void cmsPersonenliste_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            e.Cancel = lsvPersonen.SelectedItems.Count == 0;
+        }
+
+        private void ausgangBuchenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (lsvPersonen.SelectedItems.Count == 0)
+                return;
+            string nummer = lsvPersonen.SelectedItems[0].Name;
+            tscbMode.SelectedIndex = (int)Datastorage.Standorte.Ausgang;
+            txtAusgangNummer.Text = nummer;
+            txtAusgangNummer_Leave(sender, e);
+            cboTransportmittel.Focus();
+        }
+
+        private void lsvPersonen_DoubleClick(object sender, EventArgs e)
+        {
+            if (lsvPersonen.SelectedItems.Count == 0 || !Datastorage.Personen.ContainsKey(lsvPersonen.SelectedItems[0].Name))
+                return;
+            Person person = Datastorage.Personen[lsvPersonen.SelectedItems[0].Name];
+            if (Datastorage.Standort.Equals(Datastorage.Standorte.Eingang))
+            {
+                PersonInFelder(person);
+                txtName.Focus();
+            }
+            else
+            {
+                txtAusgangNummer.Text = person.Nummer;
+                txtAusgangNummer_Leave(sender, e);
+                cboTransportmittel.Focus();
+            }
+        }
+
+        #endregion
+
+        #region "Station und Betriebsmodus"
+
+        private void tscbMode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Datastorage.Standort = (Datastorage.Standorte)tscbMode.SelectedIndex;
+            pnlEingangsregistrierung.Visible = Datastorage.Standort.Equals(Datastorage.Standorte.Eingang);
+            pnlAusregistierung.Visible = !pnlEingangsregistrierung.Visible;
+            frmMain_Resize(sender, e);
+        }
+
+        private void tscbBetriebsmodus_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Datastorage.Betriebsmodus = (Datastorage.Betriebsmodi)tscbBetriebsmodus.SelectedIndex;
+            bool behandlung = Datastorage.Betriebsmodus.Equals(Datastorage.Betriebsmodi.Behandlungsplatz);
+            foreach (Control control in new Control[] { lblSichtungskategorie, selSichtungskategorie, lblFachrichtung, cboFachrichtung, lblIntubiert, chkIntubiert,
+                lblMerkmale, txtMerkmale, lblAusgangSichtungskategorieTitel, lblAusgangSichtung, lblAusgangFachrichtungTitel, lblAusgangFachrichtung,
+                lblAusgangIntubiertTitel, lblAusgangIntubiert, lblStatusGesamtSchwerVerletzt, lblStatusAktuellSchwerVerletzt, lblStatusTransportiertSchwerVerletzt,
+                lblStatusGesamtLeichtVerletzt, lblStatusAktuellLeichtVerletzt, lblStatusTransportiertLeichtVerletzt })
+            {
+                control.Visible = behandlung;
+            }
+            foreach (Control control in new Control[] { chkAutonummer, chkSofortEintragen, lblStatusMaennlichTitel, lblStatusMaennlich, lblStatusWeiblichTitel, lblStatusWeiblich })
+            {
+                control.Visible = !behandlung;
+            }
+            foreach (ColumnHeader spalte in new ColumnHeader[] { clmSichtungskategorie, clmFachrichtung, clmTransportmittel, clmZielort })
+            {
+                spalte.Width = behandlung ? 120 : 0;
+            }
+        }
+
+        #endregion
+
+        #region "Eingang buchen"
+
+        /// <summary>
+        /// Präfix und Autonummer; schon gespeicherte Nummern werden übersprungen.
+        /// </summary>
+        private string GetAutonummer()
+        {
+            while (Datastorage.Personen.ContainsKey(Datastorage.Optionen.PrefixAutonummer + Datastorage.Autonummer))
+                Datastorage.Autonummer++;
+            return Datastorage.Optionen.PrefixAutonummer + Datastorage.Autonummer;
+        }
+
+        /// <summary>
+        /// Ohne gültige Seriennummer werden höchstens 10 Personen gespeichert.
+        /// </summary>
+        private bool FreewareLimitErreicht(string nummer)
+        {
+            if (Datastorage.SerialValid || Datastorage.Personen.ContainsKey(nummer) || Datastorage.Personen.Count < 10)
+                return false;
+            MessageBox.Show("Ohne gültige Seriennummer können höchstens 10 Personen registriert werden.", "QuavaRo", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            return true;
+        }
+
+        private void btnEingangSpeichern_Click(object sender, EventArgs e)
+        {
+            string nummer = txtNummer.Text.Trim();
+            if (nummer.Equals(""))
+            {
+                MessageBox.Show("Bitte eine Nummer eingeben.", "Eingang", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                txtNummer.Focus();
+                return;
+            }
+            if (FreewareLimitErreicht(nummer))
+                return;
+
+            Person person = new Person()
+            {
+                Nummer = nummer,
+                Name = txtName.Text,
+                Vorname = txtVorname.Text,
+                Geburtsdatum = txtGeburtsdatum.MaskFull ? txtGeburtsdatum.Text : "",
+                Geschlecht = txtGeschlecht.Text,
+                Strasse = txtStrasse.Text,
+                PLZ = txtPLZ.Text,
+                Ort = txtOrt.Text,
+                StaatBundesland = txtStaatBundesland.Text,
+                Sichtungskategorie = selSichtungskategorie.Text,
+                Fachrichtung = cboFachrichtung.Text,
+                Intubiert = chkIntubiert.Checked ? "true" : "false",
+                Merkmale = txtMerkmale.Text
+            };
+            person.Eingaenge.Add(new Eingang() { Eingangzeit = dtpEingangUhrzeit.Value.ToString(), Sammelplatz = Datastorage.Sammelplatz });
+            Datastorage.EingangBuchen(person);
+
+            if (chkAutonummer.Checked && nummer.Equals(Datastorage.Optionen.PrefixAutonummer + Datastorage.Autonummer))
+            {
+                Datastorage.Autonummer++;
+                if (NetzwerkServer.GetServerAktiv)
+                {
+                    NetzwerkServer.SendToAllClients(new Nachricht() { Nachrichtentyp = "Autonummer", Inhalt = Datastorage.Autonummer, Sender = NetzwerkServer.GetIPAddress() });
+                }
+            }
+            EingangLeeren();
+            txtNummer.Focus();
+        }
+
+        private void btnEingangAbbrechen_Click(object sender, EventArgs e)
+        {
+            EingangLeeren();
+            txtNummer.Focus();
+        }
+
+        private void EingangLeeren()
+        {
+            txtNummer.Text = chkAutonummer.Checked ? GetAutonummer() : "";
+            foreach (TextBoxBase feld in new TextBoxBase[] { txtName, txtVorname, txtGeburtsdatum, txtGeschlecht, txtStrasse, txtPLZ, txtOrt, txtMerkmale })
+                feld.Text = "";
+            txtStaatBundesland.Text = Datastorage.Optionen.StaatBundesland;
+            selSichtungskategorie.SelectedIndex = -1;
+            cboFachrichtung.Text = "";
+            chkIntubiert.Checked = false;
+            dtpEingangUhrzeit.Value = DateTime.Now;
+        }
+
+        /// <summary>
+        /// Sucht die eingegebene Nummer; eine, die nur in der Groß-/Kleinschreibung abweicht, nach Rückfrage.
+        /// </summary>
+        private string NummerSuchen(string eingabe)
+        {
+            if (Datastorage.Personen.ContainsKey(eingabe))
+                return eingabe;
+            foreach (Person p in new List<Person>(Datastorage.Personen.Values))
+            {
+                if (p.Nummer.ToUpper().Equals(eingabe.ToUpper()))
+                {
+                    if (DialogResult.Yes.Equals(MessageBox.Show("Es existiert eine Person mit einer ähnlichen Nummer:\n\n" + "Person vorhanden: " + p.Nummer + "\n" + "Ihre Eingabe: " + eingabe + "\n\n" + "Sollen deren Daten übernommen werden?", "Nummer", MessageBoxButtons.YesNo, MessageBoxIcon.Question)))
+                        return p.Nummer;
+                    break;
+                }
+            }
+            return "";
+        }
+
+        private void PersonInFelder(Person person)
+        {
+            txtNummer.Text = person.Nummer;
+            txtName.Text = person.Name;
+            txtVorname.Text = person.Vorname;
+            txtGeburtsdatum.Text = person.Geburtsdatum;
+            txtGeschlecht.Text = person.Geschlecht;
+            txtStrasse.Text = person.Strasse;
+            txtPLZ.Text = person.PLZ;
+            txtOrt.Text = person.Ort;
+            txtStaatBundesland.Text = person.StaatBundesland;
+            selSichtungskategorie.SelectedItem = person.Sichtungskategorie;
+            cboFachrichtung.Text = person.Fachrichtung;
+            chkIntubiert.Checked = "true".Equals(person.Intubiert);
+            txtMerkmale.Text = person.Merkmale;
+            dtpEingangUhrzeit.Value = DateTime.Now;
+        }
+
+        private void txtNummer_Leave(object sender, EventArgs e)
+        {
+            if (txtNummer.Text.Trim().Equals(""))
+                return;
+            string nummer = NummerSuchen(txtNummer.Text.Trim());
+            if (!nummer.Equals(""))
+                PersonInFelder(Datastorage.Personen[nummer]);
+            dtpEingangUhrzeit.Value = DateTime.Now;
+        }
+
+        private void txtNummer_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+                return;
+            e.SuppressKeyPress = true;
+            if (chkSofortEintragen.Checked)
+                btnEingangSpeichern_Click(sender, e);
+            else
+                SelectNextControl(txtNummer, true, true, true, true);
+        }
+
+        private void Eingang_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+                return;
+            e.SuppressKeyPress = true;
+            if (sender == txtMerkmale || (sender == txtStaatBundesland && !txtMerkmale.Visible))
+                btnEingangSpeichern_Click(sender, e);
+            else
+                SelectNextControl((Control)sender, true, true, true, true);
+        }
+
+        private void txtGeschlecht_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z && txtGeschlecht.MaskFull)
+                SelectNextControl(txtGeschlecht, true, true, true, true);
+        }
+
+        private void chkAutonummer_Click(object sender, EventArgs e)
+        {
+            txtNummer.ReadOnly = chkAutonummer.Checked;
+            txtNummer.Text = chkAutonummer.Checked ? GetAutonummer() : "";
+        }
+
+        private void chkSofortEintragen_Click(object sender, EventArgs e)
+        {
+            txtNummer.Focus();
+        }
+
+        #endregion
+
+        #region "Ausgang buchen"
+
+        private void btnAustragen_Click(object sender, EventArgs e)
+        {
+            string nummer = txtAusgangNummer.Text.Trim();
+            if (nummer.Equals(""))
+            {
+                MessageBox.Show("Bitte eine Nummer eingeben.", "Ausgang", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                txtAusgangNummer.Focus();
+                return;
+            }
+            if (FreewareLimitErreicht(nummer))
+                return;
+
+            Person person = new Person()
+            {
+                Nummer = nummer,
+                Transportmittel = cboTransportmittel.Text,
+                Zielkrankenhaus = cboZielkrankenhaus.Text,
+                AusgangszeitManuell = dtpAusgangUhrzeit.Value.ToString()
+            };
+            Datastorage.AusgangBuchen(person);
+
+            if (!person.Transportmittel.Equals("") && !Datastorage.Rettungsmittel.Contains(person.Transportmittel))
+            {
+                Datastorage.Rettungsmittel.Add(person.Transportmittel);
+                cboTransportmittel.Items.Add(person.Transportmittel);
+            }
+            if (!person.Zielkrankenhaus.Equals("") && !Datastorage.Krankenhaeuser.Contains(person.Zielkrankenhaus))
+            {
+                Datastorage.Krankenhaeuser.Add(person.Zielkrankenhaus);
+                cboZielkrankenhaus.Items.Add(person.Zielkrankenhaus);
+            }
+            AusgangLeeren();
+            txtAusgangNummer.Focus();
+        }
+
+        private void AusgangLeeren()
+        {
+            txtAusgangNummer.Text = "";
+            cboTransportmittel.Text = "";
+            cboZielkrankenhaus.Text = "";
+            lblAusgangSichtung.Text = "";
+            lblAusgangSichtung.BackColor = pnlAusgangFelder.BackColor;
+            lblAusgangSichtung.ForeColor = pnlAusgangFelder.ForeColor;
+            lblAusgangFachrichtung.Text = "";
+            lblAusgangIntubiert.Text = "";
+            dtpAusgangUhrzeit.Value = DateTime.Now;
+        }
+
+        private void Ausgangsnummer_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+                return;
+            e.SuppressKeyPress = true;
+            cboTransportmittel.Focus();
+        }
+
+        private void AusgangCboTransportmittel_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+                return;
+            e.SuppressKeyPress = true;
+            cboZielkrankenhaus.Focus();
+        }
+
+        private void Ausgang_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+                return;
+            e.SuppressKeyPress = true;
+            btnAustragen_Click(sender, e);
+        }
+
+        #endregion
+
+        #region "Menü Datei"
+
+        private void importierenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (DialogResult.OK.Equals(ofdImport.ShowDialog()))
+                ListeOeffnen(ofdImport.FileName);
+        }
+
+        private void ListeOeffnen(string datei)
+        {
+            try
+            {
+                Datastorage.ListeLaden(datei);
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                MessageBox.Show("Die Datei wurde mit einem anderen Passwort gespeichert und kann nicht geöffnet werden.", "Öffnen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        private void exportierenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (DialogResult.OK.Equals(sfdExport.ShowDialog()))
+                Datastorage.ListeSpeichern(sfdExport.FileName);
+        }
+
+        private void druckenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (PrintDocument dokument = new PrintDocument() { DocumentName = "QuavaRo Personenliste" })
+            using (PrintPreviewDialog vorschau = new PrintPreviewDialog() { Document = dokument, Width = 900, Height = 700 })
+            {
+                dokument.BeginPrint += delegate { druckZeile = 0; };
+                dokument.PrintPage += Dokument_PrintPage;
+                vorschau.ShowDialog(this);
+            }
+        }
+
+        /// <summary>
+        /// Druckt die sichtbaren Spalten der Personenliste, so viele Zeilen, wie auf die Seite passen.
+        /// </summary>
+        private void Dokument_PrintPage(object sender, PrintPageEventArgs e)
+        {
+            List<ColumnHeader> spalten = lsvPersonen.Columns.Cast<ColumnHeader>().Where(c => c.Width > 0).ToList();
+            float faktor = (float)e.MarginBounds.Width / spalten.Sum(c => c.Width);
+            using (Font schrift = new Font("Arial", 9))
+            using (Font fett = new Font("Arial", 9, FontStyle.Bold))
+            {
+                float hoehe = fett.GetHeight(e.Graphics) + 2;
+                float y = e.MarginBounds.Top;
+                e.Graphics.DrawString("QuavaRo - Personenliste " + Datastorage.Sammelplatz + " (" + DateTime.Now.ToString() + ")", fett, Brushes.Black, e.MarginBounds.Left, y);
+                y += 2 * hoehe;
+                Zeile(e.Graphics, spalten.Select(c => c.Text), spalten, faktor, fett, e.MarginBounds.Left, y);
+                y += hoehe;
+                while (druckZeile < lsvPersonen.Items.Count && y + hoehe <= e.MarginBounds.Bottom)
+                {
+                    ListViewItem item = lsvPersonen.Items[druckZeile];
+                    Zeile(e.Graphics, spalten.Select(c => item.SubItems[c.Index].Text), spalten, faktor, schrift, e.MarginBounds.Left, y);
+                    y += hoehe;
+                    druckZeile++;
+                }
+            }
+            e.HasMorePages = druckZeile < lsvPersonen.Items.Count;
+        }
+
+        private void Zeile(Graphics graphics, IEnumerable<string> texte, List<ColumnHeader> spalten, float faktor, Font schrift, float x, float y)
+        {
+            int i = 0;
+            foreach (string text in texte)
+            {
+                float breite = spalten[i++].Width * faktor;
+                graphics.DrawString(text, schrift, Brushes.Black, new RectangleF(x, y, breite - 4, schrift.GetHeight(graphics)));
+                x += breite;
+            }
+        }
+
+        private void beendenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        #endregion
+
+        #region "Menü Extras"
+
+        private void personSuchenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string suche = Microsoft.VisualBasic.Interaction.InputBox("Nummer oder Name der Person:", "Person suchen").Trim();
+            if (suche.Equals(""))
+                return;
+            foreach (ListViewItem item in lsvPersonen.Items)
+            {
+                if (item.Name.Equals(suche, StringComparison.OrdinalIgnoreCase)
+                    || item.SubItems[clmName.Index].Text.IndexOf(suche, StringComparison.OrdinalIgnoreCase) >= 0
+                    || item.SubItems[clmVorname.Index].Text.IndexOf(suche, StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    lsvPersonen.SelectedItems.Clear();
+                    item.Selected = true;
+                    item.EnsureVisible();
+                    lsvPersonen.Focus();
+                    return;
+                }
+            }
+            MessageBox.Show("Es wurde keine Person zu \"" + suche + "\" gefunden.", "Person suchen", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void cSVExportToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (!DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
+                return;
+            List<Person> personen = Datastorage.Personen.Values.Where(p => !p.Geloescht).ToList();
+            string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland", "Sichtungskategorie",
+                "Fachrichtung", "Intubiert", "Merkmale", "Transportmittel", "Zielkrankenhaus", "Transportnummer", "Eingang", "Ausgang", "Sammelplatz" };
+            string[,] daten = new string[personen.Count + 1, kopf.Length];
+            for (int spalte = 0; spalte < kopf.Length; spalte++)
+                daten[0, spalte] = kopf[spalte];
+            for (int reihe = 1; reihe <= personen.Count; reihe++)
+            {
+                Person p = personen[reihe - 1];
+                string[] werte = { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
+                    p.Fachrichtung, p.Intubiert, p.Merkmale, p.Transportmittel, p.Zielkrankenhaus, p.Transportnummer, p.GetLetzterEingang(), p.GetLetzterAusgang(), p.GetAktuellerSammelplatz() };
+                for (int spalte = 0; spalte < werte.Length; spalte++)
+                    daten[reihe, spalte] = werte[spalte];
+            }
+            try
+            {
+                CsvExport.CsvSchreiben(daten, sfdCsvExport.FileName);
+                MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Daten konnten nicht exportiert werden.\n\n" + ex.Message, "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+        }
+
+        /// <summary>
+        /// Export für GSL.net: alle Personen oder nur die noch nicht exportierten; sie werden danach als exportiert markiert.
+        /// </summary>
+        private void GslExport(string datei, bool alle)
+        {
+            List<Person> personen = Datastorage.Personen.Values.Where(p => !p.Geloescht && (alle || !p.GSLnetExport)).ToList();
+            string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland",
+                "Sichtungskategorie", "Datum", "Uhrzeit", "Sammelplatz", "Transportmittel", "Zielkrankenhaus" };
+            string[,] daten = new string[personen.Count + 1, kopf.Length];
+            for (int spalte = 0; spalte < kopf.Length; spalte++)
+                daten[0, spalte] = kopf[spalte];
+            for (int reihe = 1; reihe <= personen.Count; reihe++)
+            {
+                Person p = personen[reihe - 1];
+                bool eingang = !p.GetErsterEingang().Equals("");
+                string[] werte = { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
+                    eingang ? p.GetErsterEingangDatum() : "", eingang ? p.GetErsterEingangUhrzeit() : "", p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus };
+                for (int spalte = 0; spalte < werte.Length; spalte++)
+                    daten[reihe, spalte] = werte[spalte];
+            }
+            CsvExport.CsvSchreiben(daten, datei);
+            foreach (Person p in personen)
+            {
+                p.GSLnetExport = true;
+                p.DatenbankAktualisieren();
+            }
+        }
+
+        private void alleEinträgeExportierenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
+            {
+                GslExport(sfdCsvExport.FileName, true);
+                MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+
+        private void neueEinträgeExportierenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
+            {
+                GslExport(sfdCsvExport.FileName, false);
+                MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+        }
+
+        private void listeLeerenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (!DialogResult.Yes.Equals(MessageBox.Show("Sollen wirklich alle Personen aus der Liste gelöscht werden?", "Liste leeren", MessageBoxButtons.YesNo, MessageBoxIcon.Question)))
+                return;
+            Datastorage.ListeLeeren();
+            NetzwerkServer.SendToAllClients(new Nachricht() { Nachrichtentyp = "ListeLeeren", Sender = NetzwerkServer.GetIPAddress() });
+            if (Properties.Settings.Default.Online && Datastorage.Einsatz != null)
+                Datastorage.WebAPI.Loeschen();
+        }
+
+        private void optionenToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (frmOptionen f = new frmOptionen())
+            {
+                f.ShowDialog(this);
+            }
+        }
+
+        private void Optionen_SettingsChanged()
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { Optionen_SettingsChanged(); }));
+                return;
+            }
+            Datastorage.WebAPI.HostUrlSetzen(Properties.Settings.Default.OnlineHost);
+            txtStaatBundesland.Text = Datastorage.Optionen.StaatBundesland;
+            if (chkAutonummer.Checked)
+                txtNummer.Text = GetAutonummer();
+        }
+
+        #endregion
+
+        #region "Menü Hilfe"
+
+        private void seriennummerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string serial = Microsoft.VisualBasic.Interaction.InputBox("Seriennummer:", "Seriennummer", Datastorage.Serial).Trim();
+            if (serial.Equals(""))
+                return;
+            Datastorage.Serial = serial;
+            Datastorage.SerialValid = Lizenzpruefung.SeriennummerPruefen(serial);
+            if (Datastorage.SerialValid)
+                MessageBox.Show("Die Seriennummer ist gültig.", "Seriennummer", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else
+                MessageBox.Show("Die Seriennummer ist ungültig. Es können weiterhin höchstens 10 Personen registriert werden.", "Seriennummer", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+
+        private void infoÜberRegistrierungToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            MessageBox.Show("QuavaRo\nVersion " + Datastorage.Version.ToString() + "\n\n"
+                + (Datastorage.SerialValid ? "Lizenziert mit der Seriennummer " + Datastorage.Serial : "Nicht lizenziert: es können höchstens 10 Personen registriert werden."),
+                "Info über QuavaRo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        #endregion
+
+        #region "Netzwerk"
+
+        private void NetzwerkStarten()
+        {
+            RestartServer();
+            Datastorage.IpAdressen = NetworkInterface.GetAllNetworkInterfaces()
+                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                .SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a.Address))
+                .Select(a => a.Address.ToString()).Distinct().ToList();
+            multicastNetzwerkWechselnToolStripMenuItem.Visible = multicastNetzwerkWechselnToolStripMenuItem.Enabled = Datastorage.IpAdressen.Count > 1;
+            mc.ObjectEmpfangen += mc_ObjectEmpfangen;
+            mc.Verbinden(true, Datastorage.MulticastHost);
+            tmrPing.Start();
+            tmrDatenabgleich.Start();
+            tmrHeartbeat.Start();
+        }
+
+        /// <summary>
+        /// Eine andere Station hat sich gemeldet: verbinden, wenn noch keine Verbindung besteht.
+        /// </summary>
+        private void mc_ObjectEmpfangen(object daten, string absender)
+        {
+            string ip = daten as string;
+            if (ip == null || IsDisposed)
+                return;
+            this.BeginInvoke(new MethodInvoker(delegate
+            {
+                if (!Datastorage.IpAdressen.Contains(ip) && !Datastorage.NetzwerkClients.ContainsKey(ip))
+                    NetzwerkClientVerbinden(ip);
+            }));
+        }
+
+        private void NetzwerkClientVerbinden(string ip)
+        {
+            if (Datastorage.NetzwerkClients.ContainsKey(ip))
+                return;
+            NetzwerkClient client = new NetzwerkClient();
+            client.ConnectionClosed += NetzwerkClient_ConnectionClosed;
+            client.AutonummerChanged += NetzwerkClient_AutonummerChanged;
+            Datastorage.NetzwerkClients.Add(ip, client);
+            new Thread(new ParameterizedThreadStart(client.Connect)) { Name = "NetzwerkClient " + ip, IsBackground = true }
+                .Start(new NetzwerkClient.Verbindungsdaten() { IpAdresse = ip, Port = 17230 });
+        }
+
+        private void NetzwerkClient_ConnectionClosed(string IPEndpoint)
+        {
+            if (this.InvokeRequired)
+            {
+                if (!IsDisposed)
+                    this.BeginInvoke(new MethodInvoker(delegate { NetzwerkClient_ConnectionClosed(IPEndpoint); }));
+                return;
+            }
+            Datastorage.NetzwerkClients.Remove(IPEndpoint);
+        }
+
+        private void NetzwerkClient_AutonummerChanged(int Autonummer)
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { NetzwerkClient_AutonummerChanged(Autonummer); }));
+                return;
+            }
+            if (chkAutonummer.Checked)
+                txtNummer.Text = GetAutonummer();
+        }
+
+        private void tmrPing_Tick(object sender, EventArgs e)
+        {
+            string adresse = !Datastorage.MulticastHost.Equals("") ? Datastorage.MulticastHost : Datastorage.IpAdressen.FirstOrDefault();
+            if (adresse != null && mc.Verbunden)
+                mc.Senden((object)adresse);
+
+            List<string> verbunden = Datastorage.NetzwerkClients.Where(c => c.Value.Verbunden).Select(c => c.Key).ToList();
+            lblNetzwerk.Text = "Netzwerk (" + verbunden.Count + ")";
+            lblNetzwerk.BackColor = verbunden.Count > 0 ? Color.Green : Color.Red;
+            ttIpAdressen.SetToolTip(lblNetzwerk, "Eigene Adressen:\n" + string.Join("\n", Datastorage.IpAdressen) + "\n\nVerbundene Stationen:\n" + string.Join("\n", verbunden));
+            lblEntschluesselungsfehler.Visible = Datastorage.Entschluesselungsfehler;
+        }
+
+        private void tmrDatenabgleich_Tick(object sender, EventArgs e)
+        {
+            btnPersonenliste_Click(sender, e);
+        }
+
+        private void lblEntschluesselungsfehler_Click(object sender, EventArgs e)
+        {
+            MessageBox.Show("Daten einer anderen Station konnten nicht entschlüsselt werden.\n\nDie Passwörter der Stationen (Extras > Optionen) sind verschieden.", "Entschlüsselungsfehler", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+
+        #endregion
 
         /// <summary>
         /// Verwendete Ressourcen bereinigen.
