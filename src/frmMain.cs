@@ -652,6 +652,11 @@ namespace QuavaRo
             tscbMode.SelectedIndex = (int)Datastorage.Standort;
             selSichtungskategorie.Items.AddRange(Datastorage.Sichtungskategorien.ToArray());
             tscbBetriebsmodus.SelectedIndex = (int)Datastorage.Betriebsmodus;
+            // Mono lays the Sammelplatz box out 44 pixels wide and lets the neighbouring combo box cover
+            // it: a margin reserves the designer's 200 pixels and the text box is kept at that width.
+            tstbSammelplatz.AutoSize = false;
+            tstbSammelplatz.Margin = new Padding(156, 0, 1, 0);
+            tstbSammelplatz.TextBox.MinimumSize = new Size(200, 0);
             tstbSammelplatz.Text = Datastorage.Sammelplatz;
             Datastorage.RettungsmittelLaden();
             cboTransportmittel.Items.AddRange(Datastorage.Rettungsmittel.ToArray());
