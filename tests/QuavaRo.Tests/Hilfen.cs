@@ -87,12 +87,12 @@ namespace QuavaRo.Tests
         /// <summary>
         /// Ruft einen Handler des Formulars so auf, wie es der Klick des Benutzers täte.
         /// </summary>
-        internal static void Handler(object objekt, string name, EventArgs e = null)
+        internal static void Handler(object objekt, string name, EventArgs e = null, object sender = null)
         {
             MethodInfo methode = objekt.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             try
             {
-                methode.Invoke(objekt, methode.GetParameters().Length == 0 ? null : new object[] { objekt, e ?? EventArgs.Empty });
+                methode.Invoke(objekt, methode.GetParameters().Length == 0 ? null : new object[] { sender ?? objekt, e ?? EventArgs.Empty });
             }
             catch (TargetInvocationException ex)
             {
