@@ -13,6 +13,7 @@ namespace QuavaRo.Tests
 {
     /// <summary>
     /// Frischer Datenordner und leerer Datenbestand für jeden Test; Programmzustand zurückgesetzt.
+    /// Die Ordner bleiben bis zum Ende stehen: Monos Dateidialog kehrt in den zuletzt benutzten zurück.
     /// </summary>
     public abstract class TestBasis : IDisposable
     {
@@ -109,13 +110,6 @@ namespace QuavaRo.Tests
                 f.Dispose();
             }
             Application.DoEvents();
-            try
-            {
-                Directory.Delete(Ordner, true);
-            }
-            catch (Exception)
-            {
-            }
         }
     }
 
@@ -156,14 +150,15 @@ namespace QuavaRo.Tests
         }
 
         /// <summary>
-        /// Schreibt den Text in das erste Eingabefeld und bestätigt mit OK.
+        /// Schreibt den Text (oder im Dateidialog den Dateinamen) in das erste Eingabefeld und bestätigt.
         /// </summary>
         public static Action<Form> Eingabe(string text)
         {
             return f =>
             {
-                Alle(f).OfType<TextBox>().First().Text = text;
-                ((Button)f.AcceptButton).PerformClick();
+                Alle(f).First(c => c is TextBox || (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)).Text = text;
+                Button ok = (Button)f.AcceptButton;
+                f.BeginInvoke(new MethodInvoker(ok.PerformClick));
             };
         }
 
