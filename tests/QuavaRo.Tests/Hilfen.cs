@@ -115,12 +115,13 @@ namespace QuavaRo.Tests
 
     /// <summary>
     /// Beantwortet modale Dialoge (Meldungen, Eingaben, Dateidialoge des Programms) der Reihe nach,
-    /// während das Programm in ShowDialog wartet; merkt sich den Titel jedes Dialogs.
+    /// während das Programm in ShowDialog wartet; merkt sich den Titel jedes Dialogs. Ein Dialog, der
+    /// nach einer Meldung wieder oben liegt, bekommt die nächste Antwort.
     /// </summary>
     internal sealed class Dialoge : IDisposable
     {
         private readonly Queue<Action<Form>> antworten;
-        private readonly HashSet<Form> gesehen = new HashSet<Form>();
+        private Form zuletzt;
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 30 };
         public readonly List<string> Titel = new List<string>();
 
@@ -133,10 +134,10 @@ namespace QuavaRo.Tests
 
         private void Tick(object sender, EventArgs e)
         {
-            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !gesehen.Contains(f));
-            if (dialog == null)
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+            if (dialog == null || dialog == zuletzt)
                 return;
-            gesehen.Add(dialog);
+            zuletzt = dialog;
             Titel.Add(dialog.Text);
             if (antworten.Count > 0)
                 antworten.Dequeue()(dialog);

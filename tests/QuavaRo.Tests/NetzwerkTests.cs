@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QuavaRo.Tests
+{
+    public class NetzwerkTests : TestBasis
+    {
+        [Fact]
+        public void BuchungDesServersErreichtDenClient()
+        {
+            Assert.True(NetzwerkServer.StartServer(17240));
+            NetzwerkClient client = new NetzwerkClient();
+            try
+            {
+                client.Connect("127.0.0.1", 17240);
+                Assert.True(Warten(() => NetzwerkServer.Count == 1 && client.Verbunden));
+
+                Person person = NeuePerson("N1");
+                NetzwerkServer.SendToAllClients(new Nachricht() { Nachrichtentyp = "EingangBuchen", Inhalt = person });
+                Assert.True(Warten(() => Datastorage.Personen.ContainsKey("N1")));
+                Assert.Equal("NameN1", Datastorage.Personen["N1"].Name);
+                Assert.Equal("SP1", Person.DatenbankLadenNachNummer("N1").Eingaenge[0].Sammelplatz);
+
+                NetzwerkServer.SendToAllClients(new Nachricht() { Nachrichtentyp = "ListeLeeren" });
+                Assert.True(Warten(() => Datastorage.Personen.Count == 0));
+            }
+            finally
+            {
+                client.Disconnect();
+                NetzwerkServer.StopServer();
+            }
+        }
+
+        [Fact]
+        public void AnkuendigungPassiertDenBinderAndereTypenNicht()
+        {
+            Multicast mc = new Multicast(9050);
+            Assert.Equal("10.77.0.2", mc.getObjectWithByteArray(mc.getByteArrayWithObject("10.77.0.2")));
+            Assert.Null(mc.getObjectWithByteArray(mc.getByteArrayWithObject(new System.Collections.ArrayList { "x" })));
+        }
+
+        [Fact]
+        public void AngekuendigteStationWirdVerbundenUndVerabschiedet()
+        {
+            frmMain f = Hauptfenster();
+            typeof(frmMain).GetMethod("mc_ObjectEmpfangen", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(f, new object[] { "127.0.0.1", "127.0.0.1:9050" });
+            Assert.True(Warten(() => Datastorage.NetzwerkClients.ContainsKey("127.0.0.1") && Datastorage.NetzwerkClients["127.0.0.1"].Verbunden));
+            Assert.True(Warten(() => NetzwerkServer.Count == 1));
+
+            Handler(f, "tmrPing_Tick");
+            Label netzwerk = Feld<Label>(f, "lblNetzwerk");
+            Assert.Equal("Netzwerk (1)", netzwerk.Text);
+            Assert.Equal(System.Drawing.Color.Green, netzwerk.BackColor);
+            Assert.Contains("127.0.0.1", Feld<ToolTip>(f, "ttIpAdressen").GetToolTip(netzwerk));
+
+            NetzwerkServer.StopServer();
+            Assert.True(Warten(() => !Datastorage.NetzwerkClients.ContainsKey("127.0.0.1")));
+        }
+
+        [Fact]
+        public void ManuelleVerbindungNurMitGueltigerAdresse()
+        {
+            frmMain f = Hauptfenster();
+            using (Dialoge d = new Dialoge(Dialoge.Eingabe("300.1.2.3"), Dialoge.Antwort(DialogResult.OK), Dialoge.Antwort(DialogResult.Cancel)))
+            {
+                Handler(f, "manuelleNetzwerkverbindungToolStripMenuItem_Click");
+                Assert.Equal(3, d.Titel.Count(t => t == "Manuelle Netzwerkverbindung"));
+            }
+            Assert.Empty(Datastorage.NetzwerkClients);
+
+            using (new Dialoge(Dialoge.Eingabe("127.0.0.1")))
+                Handler(f, "manuelleNetzwerkverbindungToolStripMenuItem_Click");
+            Assert.True(Warten(() => Datastorage.NetzwerkClients.ContainsKey("127.0.0.1") && Datastorage.NetzwerkClients["127.0.0.1"].Verbunden));
+        }
+
+        [Fact]
+        public void AnderesPasswortDerStationZeigtDenEntschluesselungsfehler()
+        {
+            frmMain f = Hauptfenster();
+            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
+            station.Start();
+            try
+            {
+                NetzwerkClient client = new NetzwerkClient();
+                client.Connect("127.0.0.1", 17241);
+                using (TcpClient verbindung = station.AcceptTcpClient())
+                {
+                    byte[] daten = Verschluesseln(new Nachricht() { Nachrichtentyp = "EingangBuchen", Inhalt = NeuePerson("Z1") }, "anderes Passwort");
+                    verbindung.GetStream().Write(daten, 0, daten.Length);
+                    Assert.True(Warten(() => Datastorage.Entschluesselungsfehler));
+                    client.Disconnect();
+                }
+            }
+            finally
+            {
+                station.Stop();
+            }
+            Assert.Empty(Datastorage.Personen);
+            Handler(f, "tmrPing_Tick");
+            Assert.True(Feld<Label>(f, "lblEntschluesselungsfehler").Visible);
+        }
+
+        /// <summary>
+        /// Nachricht so verpackt, wie eine Station mit dem angegebenen Passwort sie sendet.
+        /// </summary>
+        private static byte[] Verschluesseln(Nachricht nachricht, string passwort)
+        {
+            TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider() { Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
+            des.Key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passwort));
+            MemoryStream puffer = new MemoryStream();
+            using (CryptoStream crypt = new CryptoStream(puffer, des.CreateEncryptor(), CryptoStreamMode.Write))
+                new BinaryFormatter().Serialize(crypt, nachricht);
+            return puffer.ToArray().Concat(Encoding.ASCII.GetBytes("<ETX>")).ToArray();
+        }
+    }
+}
