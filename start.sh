@@ -20,9 +20,24 @@ if ! ip netns list | grep -qw quavaro1; then
 fi
 # Inside the namespace the station's host name stands for its own address.
 mkdir -p /etc/netns/quavaro$n
-printf '127.0.0.1 localhost\n10.77.0.%s %s\n' "$n" "$(hostname)" > /etc/netns/quavaro$n/hosts
+printf '127.0.0.1 localhost updates.example\n10.77.0.%s %s\n' "$n" "$(hostname)" > /etc/netns/quavaro$n/hosts
 data=/tmp/quavaro-station$n
 mkdir -p "$data"
 run=(env HOME="$data" XDG_CONFIG_HOME="$data/config" XDG_DATA_HOME="$data/data" LANG=de_DE.UTF-8 MONO_IOMAP=all)
+
+# Update stand-in (stubs/update_server.py) inside the namespace, with a self-signed certificate
+# that this station trusts. UPDATE_VERSION and UPDATE_DATEI choose what it offers.
+upd=/tmp/quavaro-update
+if [ ! -f $upd/cert.pem ]; then
+  mkdir -p $upd
+  openssl req -x509 -newkey rsa:2048 -nodes -days 365 -subj /CN=updates.example \
+    -addext subjectAltName=DNS:updates.example -keyout $upd/key.pem -out $upd/cert.pem 2>/dev/null
+fi
+"${run[@]}" cert-sync --quiet --user $upd/cert.pem
+[ -f "$data/update.pid" ] && kill "$(cat "$data/update.pid")" 2>/dev/null || true
+ip netns exec quavaro$n python3 stubs/update_server.py --version "${UPDATE_VERSION:-2.0.0.0}" \
+  --datei "${UPDATE_DATEI:-src/bin/Debug/net48/QuavaRo.exe}" --zertifikat $upd/cert.pem --schluessel $upd/key.pem &
+echo $! > "$data/update.pid"
+
 if [ -z "${DISPLAY:-}" ]; then run+=(xvfb-run -a -s "-screen 0 1280x1024x24"); fi
 exec ip netns exec quavaro$n "${run[@]}" mono src/bin/Debug/net48/QuavaRo.exe
