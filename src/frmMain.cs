@@ -1274,17 +1274,8 @@ namespace QuavaRo
             List<Person> personen = Datastorage.Personen.Values.Where(p => !p.Geloescht).ToList();
             string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland", "Sichtungskategorie",
                 "Fachrichtung", "Intubiert", "Merkmale", "Transportmittel", "Zielkrankenhaus", "Transportnummer", "Eingang", "Ausgang", "Sammelplatz" };
-            string[,] daten = new string[personen.Count + 1, kopf.Length];
-            for (int spalte = 0; spalte < kopf.Length; spalte++)
-                daten[0, spalte] = kopf[spalte];
-            for (int reihe = 1; reihe <= personen.Count; reihe++)
-            {
-                Person p = personen[reihe - 1];
-                string[] werte = { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
-                    p.Fachrichtung, p.Intubiert, p.Merkmale, p.Transportmittel, p.Zielkrankenhaus, p.Transportnummer, p.GetLetzterEingang(), p.GetLetzterAusgang(), p.GetAktuellerSammelplatz() };
-                for (int spalte = 0; spalte < werte.Length; spalte++)
-                    daten[reihe, spalte] = werte[spalte];
-            }
+            string[,] daten = Tabelle(kopf, personen, p => new string[] { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
+                p.Fachrichtung, p.Intubiert, p.Merkmale, p.Transportmittel, p.Zielkrankenhaus, p.Transportnummer, p.GetLetzterEingang(), p.GetLetzterAusgang(), p.GetAktuellerSammelplatz() });
             try
             {
                 CsvExport.CsvSchreiben(daten, sfdCsvExport.FileName);
@@ -1297,6 +1288,21 @@ namespace QuavaRo
         }
 
         /// <summary>
+        /// Kopfzeile und eine Zeile je Person für CsvExport.CsvSchreiben.
+        /// </summary>
+        private static string[,] Tabelle(string[] kopf, List<Person> personen, Func<Person, string[]> werte)
+        {
+            string[,] daten = new string[personen.Count + 1, kopf.Length];
+            for (int reihe = 0; reihe <= personen.Count; reihe++)
+            {
+                string[] zeile = reihe == 0 ? kopf : werte(personen[reihe - 1]);
+                for (int spalte = 0; spalte < kopf.Length; spalte++)
+                    daten[reihe, spalte] = zeile[spalte];
+            }
+            return daten;
+        }
+
+        /// <summary>
         /// Export für GSL.net: alle Personen oder nur die noch nicht exportierten; sie werden danach als exportiert markiert.
         /// </summary>
         private void GslExport(string datei, bool alle)
@@ -1304,18 +1310,10 @@ namespace QuavaRo
             List<Person> personen = Datastorage.Personen.Values.Where(p => !p.Geloescht && (alle || !p.GSLnetExport)).ToList();
             string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland",
                 "Sichtungskategorie", "Datum", "Uhrzeit", "Sammelplatz", "Transportmittel", "Zielkrankenhaus" };
-            string[,] daten = new string[personen.Count + 1, kopf.Length];
-            for (int spalte = 0; spalte < kopf.Length; spalte++)
-                daten[0, spalte] = kopf[spalte];
-            for (int reihe = 1; reihe <= personen.Count; reihe++)
-            {
-                Person p = personen[reihe - 1];
-                bool eingang = !p.GetErsterEingang().Equals("");
-                string[] werte = { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
-                    eingang ? p.GetErsterEingangDatum() : "", eingang ? p.GetErsterEingangUhrzeit() : "", p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus };
-                for (int spalte = 0; spalte < werte.Length; spalte++)
-                    daten[reihe, spalte] = werte[spalte];
-            }
+            // GetErsterEingangDatum and GetErsterEingangUhrzeit throw for a person without an arrival.
+            string[,] daten = Tabelle(kopf, personen, p => new string[] { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
+                p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangDatum(), p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangUhrzeit(),
+                p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus });
             CsvExport.CsvSchreiben(daten, datei);
             foreach (Person p in personen)
             {
