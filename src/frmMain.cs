@@ -1421,7 +1421,7 @@ namespace QuavaRo
         private void mc_ObjectEmpfangen(object daten, string absender)
         {
             string ip = daten as string;
-            if (ip == null || IsDisposed)
+            if (ip == null || !IsHandleCreated || IsDisposed)
                 return;
             this.BeginInvoke(new MethodInvoker(delegate
             {
@@ -1446,7 +1446,7 @@ namespace QuavaRo
         {
             if (this.InvokeRequired)
             {
-                if (!IsDisposed)
+                if (IsHandleCreated && !IsDisposed)
                     this.BeginInvoke(new MethodInvoker(delegate { NetzwerkClient_ConnectionClosed(IPEndpoint); }));
                 return;
             }
