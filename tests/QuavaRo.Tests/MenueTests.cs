@@ -35,6 +35,7 @@ namespace QuavaRo.Tests
                 Handler(f, "importierenToolStripMenuItem_Click");
             Assert.Equal("S1", C<ListView>("lsvPersonen").Items[0].Name);
             Assert.Equal("1", C<Label>("lblStatusGesamt").Text);
+            Assert.Equal("SP1", Person.DatenbankLadenNachNummer("S1").Eingaenge.Single().Sammelplatz);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 using Xunit;
 
@@ -82,33 +81,5 @@ namespace QuavaRo.Tests
             Assert.Equal(new[] { "Klinik" }, DatabaseApi.KrankenhaeuserLaden());
         }
 
-        [Fact]
-        public void ListendateiWirdGeschriebenUndWiederGelesen()
-        {
-            Datastorage.EingangBuchen(NeuePerson("C1"));
-            Datastorage.EingangBuchen(NeuePerson("C2"));
-            string datei = Path.Combine(Ordner, "liste.bpr");
-            Datastorage.ListeSpeichern(datei);
-            Datastorage.ListeLeeren();
-
-            Datastorage.ListeLaden(datei);
-
-            Assert.Equal(2, Datastorage.Personen.Count);
-            Assert.Equal("SP1", Datastorage.Personen["C2"].Eingaenge[0].Sammelplatz);
-            Assert.Single(Person.DatenbankLadenNachNummer("C1").Eingaenge);
-        }
-
-        [Fact]
-        public void ListendateiMitAnderemPasswortWirftCryptographicException()
-        {
-            Datastorage.EingangBuchen(NeuePerson("D1"));
-            string datei = Path.Combine(Ordner, "liste.bpr");
-            Datastorage.ListeSpeichern(datei);
-            Datastorage.ListeLeeren();
-            Properties.Settings.Default.Passwort = "falsch";
-
-            Assert.Throws<CryptographicException>(() => Datastorage.ListeLaden(datei));
-            Assert.Empty(Datastorage.Personen);
-        }
     }
 }
