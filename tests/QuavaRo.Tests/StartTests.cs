@@ -80,6 +80,5 @@ namespace QuavaRo.Tests
             Assert.Equal(new[] { "RTW 1" }, DatabaseApi.RettungsmittelLaden());
             Assert.Equal(new[] { "Klinik" }, DatabaseApi.KrankenhaeuserLaden());
         }
-
     }
 }
