@@ -40,26 +40,24 @@ namespace QuavaRo
                 "transportmittel TEXT, zielkrankenhaus TEXT, intubiert TEXT, merkmale TEXT, transportnummer TEXT, " +
                 "ausgangszeit_manuell TEXT, gslnet_export INTEGER NOT NULL DEFAULT 0, geloescht INTEGER NOT NULL DEFAULT 0); " +
                 "CREATE TABLE IF NOT EXISTS eingaenge (nummer TEXT NOT NULL, eingangzeit TEXT, sammelplatz TEXT); " +
-                "CREATE TABLE IF NOT EXISTS ausgaenge (nummer TEXT NOT NULL, ausgangszeit TEXT, sammelplatz TEXT); " +
-                "CREATE TABLE IF NOT EXISTS rettungsmittel (bezeichnung TEXT NOT NULL); " +
-                "CREATE TABLE IF NOT EXISTS krankenhaeuser (bezeichnung TEXT NOT NULL);");
+                "CREATE TABLE IF NOT EXISTS ausgaenge (nummer TEXT NOT NULL, ausgangszeit TEXT, sammelplatz TEXT);");
         }
 
         /// <summary>
-        /// Rettungsmittel aus der eigenen Tabelle und die, die bei Personen schon eingetragen sind.
+        /// Rettungsmittel, die bei Personen schon eingetragen sind.
         /// </summary>
         public static List<String> RettungsmittelLaden()
         {
-            return Abfragen("SELECT bezeichnung FROM rettungsmittel UNION SELECT transportmittel FROM personen WHERE transportmittel <> ''",
+            return Abfragen("SELECT DISTINCT transportmittel FROM personen WHERE transportmittel <> ''",
                 new List<DbParameter>(), reader => reader.GetString(0));
         }
 
         /// <summary>
-        /// Krankenhäuser aus der eigenen Tabelle und die, die bei Personen schon eingetragen sind.
+        /// Krankenhäuser, die bei Personen schon eingetragen sind.
         /// </summary>
         public static List<String> KrankenhaeuserLaden()
         {
-            return Abfragen("SELECT bezeichnung FROM krankenhaeuser UNION SELECT zielkrankenhaus FROM personen WHERE zielkrankenhaus <> ''",
+            return Abfragen("SELECT DISTINCT zielkrankenhaus FROM personen WHERE zielkrankenhaus <> ''",
                 new List<DbParameter>(), reader => reader.GetString(0));
         }
 

@@ -141,9 +141,28 @@ namespace QuavaRo
                 dtpAusgangUhrzeit.Value = DateTime.Now;
                 if ((Datastorage.Betriebsmodus.Equals(Datastorage.Betriebsmodi.Behandlungsplatz)))
                 {
+                    string NummerGef = "";
                     // An exact key match is used without asking. Only a match that differs in case
                     // needs confirmation.
-                    string NummerGef = NummerSuchen(txtAusgangNummer.Text);
+                    if ((Datastorage.Personen.ContainsKey(txtAusgangNummer.Text)))
+                    {
+                        NummerGef = txtAusgangNummer.Text;
+                    }
+                    else
+                    {
+                        foreach (Person p in Datastorage.Personen.Values)
+                        {
+                            if ((p.Nummer.ToUpper().Equals(txtAusgangNummer.Text.ToUpper())))
+                            {
+                                if ((DialogResult.Yes.Equals(MessageBox.Show("Es existiert eine Person mit einer ähnlichen Nummer:\n\n" + "Person vorhanden: " + p.Nummer + "\n" + "Ihre Eingabe: " + txtAusgangNummer.Text + "\n\n" + "Sollen deren Daten übernommen werden?", "Nummer", MessageBoxButtons.YesNo, MessageBoxIcon.Question))))
+                                {
+                                    NummerGef = p.Nummer;
+                                }
+                                break;
+                                //Schleife beenden, wenn erste ähnliche Nummer gefunden, unabhängig von der Antwort
+                            }
+                        }
+                    }
                     // An empty NummerGef means no match or a declined one. The departure fields
                     // then keep their current contents.
                     if (!(NummerGef.Equals("")))
