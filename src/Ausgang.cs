@@ -12,11 +12,15 @@ namespace QuavaRo
         public string Ausgangszeit { get; set; } = "";
         public string Sammelplatz { get; set; } = "";
 
+        /// <summary>
+        /// Speichert den Ausgang zur Person, wenn er dort noch nicht steht.
+        /// </summary>
         internal void DatenbankSpeichern(string nummer)
         {
             try
             {
-                DatabaseApi.Ausfuehren("INSERT INTO ausgaenge (nummer, ausgangszeit, sammelplatz) VALUES (@nummer, @zeit, @sammelplatz)",
+                DatabaseApi.Ausfuehren("INSERT INTO ausgaenge (nummer, ausgangszeit, sammelplatz) SELECT @nummer, @zeit, @sammelplatz " +
+                    "WHERE NOT EXISTS (SELECT 1 FROM ausgaenge WHERE nummer = @nummer AND ausgangszeit = @zeit AND sammelplatz = @sammelplatz)",
                     new DatabaseApi.DbParameter { Name = "@nummer", Wert = nummer },
                     new DatabaseApi.DbParameter { Name = "@zeit", Wert = Ausgangszeit },
                     new DatabaseApi.DbParameter { Name = "@sammelplatz", Wert = Sammelplatz });

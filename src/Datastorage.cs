@@ -1038,8 +1038,10 @@ namespace QuavaRo
         /// Lädt die Daten einer angegebenen Datei.
         /// </summary>
         /// <param name="Datei">Dateiname der Datei</param>
-        public static void ListeLaden(String Datei)
+        /// <returns>false, wenn Personen über der Grenze ohne Seriennummer nicht übernommen wurden</returns>
+        public static Boolean ListeLaden(String Datei)
         {
+            Boolean vollstaendig = true;
             String Dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Datei));
 
             #region Datenbank - Vorbereitung
@@ -1088,6 +1090,12 @@ namespace QuavaRo
 
                         if (!Datastorage.Personen.ContainsKey(person.Nummer))
                         {
+                            //ist der maximal Wert an Personen (wegen Freeware-Modus) schon erreicht?
+                            if (!Datastorage.SerialValid && Datastorage.Personen.Count >= 10)
+                            {
+                                vollstaendig = false;
+                                continue;
+                            }
                             Datastorage.Personen.Add(person.Nummer, person);
                             // New persons are written through the prepared commands. Their exits
                             // still go through the normal per-call save.
@@ -1124,6 +1132,7 @@ namespace QuavaRo
             // The person connection is closed even when the file is missing or an error was
             // logged. A CryptographicException thrown above skips this step.
             Person.DatenbankAnlegenAbschliessen(ref m_dbConnectionPerson);
+            return vollstaendig;
         }
 
         /// <summary>

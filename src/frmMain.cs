@@ -239,8 +239,8 @@ namespace QuavaRo
         {
             if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
             {
-                GslExport(sfdCsvExport.FileName,true);
-                MessageBox.Show("Export abgeschlossen.","GSL.net Export",MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (GslExport(sfdCsvExport.FileName,true))
+                    MessageBox.Show("Export abgeschlossen.","GSL.net Export",MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -690,6 +690,7 @@ namespace QuavaRo
             }
             catch (System.Security.Cryptography.CryptographicException)
             {
+                Datastorage.Entschluesselungsfehler = true;
                 MessageBox.Show("Die gespeicherte Personenliste konnte nicht geladen werden, weil das Passwort nicht passt.", "Personenliste", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             StatusAnzeigen();
@@ -906,6 +907,12 @@ namespace QuavaRo
             {
                 control.Visible = !behandlung;
             }
+            // Versteckte Kästchen wirken nicht weiter: Nummer wieder frei und leer.
+            if (behandlung)
+            {
+                chkAutonummer.Checked = chkSofortEintragen.Checked = false;
+                chkAutonummer_Click(sender, e);
+            }
             foreach (ColumnHeader spalte in new ColumnHeader[] { clmSichtungskategorie, clmFachrichtung, clmTransportmittel, clmZielort })
             {
                 spalte.Width = behandlung ? 120 : 0;
@@ -1028,7 +1035,7 @@ namespace QuavaRo
             txtPLZ.Text = person.PLZ;
             txtOrt.Text = person.Ort;
             txtStaatBundesland.Text = person.StaatBundesland;
-            selSichtungskategorie.SelectedItem = person.Sichtungskategorie;
+            selSichtungskategorie.SelectedIndex = selSichtungskategorie.Items.IndexOf(person.Sichtungskategorie);
             cboFachrichtung.Text = person.Fachrichtung;
             chkIntubiert.Checked = "true".Equals(person.Intubiert);
             txtMerkmale.Text = person.Merkmale;
@@ -1174,11 +1181,13 @@ namespace QuavaRo
         {
             try
             {
-                Datastorage.ListeLaden(datei);
+                // Personen über der Grenze ohne Seriennummer wurden nicht übernommen: deren Meldung.
+                if (!Datastorage.ListeLaden(datei))
+                    FreewareLimitErreicht("");
             }
             catch (System.Security.Cryptography.CryptographicException)
             {
-                MessageBox.Show("Die Datei wurde mit einem anderen Passwort gespeichert und kann nicht geöffnet werden.", "Öffnen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Die Datei ist keine QuavaRo-Listendatei oder wurde mit einem anderen Passwort gespeichert und kann nicht geöffnet werden.", "Öffnen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -1191,11 +1200,17 @@ namespace QuavaRo
         private void druckenToolStripMenuItem_Click(object sender, EventArgs e)
         {
             using (PrintDocument dokument = new PrintDocument() { DocumentName = "QuavaRo Personenliste" })
-            using (PrintPreviewDialog vorschau = new PrintPreviewDialog() { Document = dokument, Width = 900, Height = 700 })
+            using (PrintDialog drucker = new PrintDialog() { Document = dokument, UseEXDialog = true })
             {
+                // Quer, damit Eingang und Ausgang mit Datum und Uhrzeit in ihre Spalten passen.
+                dokument.DefaultPageSettings.Landscape = true;
                 dokument.BeginPrint += delegate { druckZeile = 0; };
+                // Mono setzt Text auf dem Drucker in Punkten statt in 1/100 Zoll, also um 100/72 zu groß.
+                if (Type.GetType("Mono.Runtime") != null)
+                    dokument.PrintPage += delegate (object s, PrintPageEventArgs seite) { seite.Graphics.ScaleTransform(0.72f, 0.72f); };
                 dokument.PrintPage += Dokument_PrintPage;
-                vorschau.ShowDialog(this);
+                if (DialogResult.OK.Equals(drucker.ShowDialog(this)))
+                    dokument.Print();
             }
         }
 
@@ -1206,8 +1221,8 @@ namespace QuavaRo
         {
             List<ColumnHeader> spalten = lsvPersonen.Columns.Cast<ColumnHeader>().Where(c => c.Width > 0).ToList();
             float faktor = (float)e.MarginBounds.Width / spalten.Sum(c => c.Width);
-            using (Font schrift = new Font("Arial", 9))
-            using (Font fett = new Font("Arial", 9, FontStyle.Bold))
+            using (Font schrift = new Font("Arial", 8))
+            using (Font fett = new Font("Arial", 8, FontStyle.Bold))
             {
                 float hoehe = fett.GetHeight(e.Graphics) + 2;
                 float y = e.MarginBounds.Top;
@@ -1229,10 +1244,13 @@ namespace QuavaRo
         private void Zeile(Graphics graphics, IEnumerable<string> texte, List<ColumnHeader> spalten, float faktor, Font schrift, float x, float y)
         {
             int i = 0;
+            // Jede Zelle bleibt einzeilig; zu langer Text endet mit Auslassungspunkten. Ohne Clip, den Mono
+            // beim Drucken an die falsche Stelle legt (die Zelle bliebe leer).
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoClip | StringFormatFlags.LineLimit) { Trimming = StringTrimming.EllipsisCharacter })
             foreach (string text in texte)
             {
                 float breite = spalten[i++].Width * faktor;
-                graphics.DrawString(text, schrift, Brushes.Black, new RectangleF(x, y, breite - 4, schrift.GetHeight(graphics)));
+                graphics.DrawString(text, schrift, Brushes.Black, new RectangleF(x, y, breite - 4, schrift.GetHeight(graphics)), format);
                 x += breite;
             }
         }
@@ -1304,8 +1322,9 @@ namespace QuavaRo
 
         /// <summary>
         /// Export für GSL.net: alle Personen oder nur die noch nicht exportierten; sie werden danach als exportiert markiert.
+        /// Kann die Datei nicht geschrieben werden, wird das gemeldet, nichts markiert und false zurückgegeben.
         /// </summary>
-        private void GslExport(string datei, bool alle)
+        private bool GslExport(string datei, bool alle)
         {
             List<Person> personen = Datastorage.Personen.Values.Where(p => !p.Geloescht && (alle || !p.GSLnetExport)).ToList();
             string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland",
@@ -1314,20 +1333,29 @@ namespace QuavaRo
             string[,] daten = Tabelle(kopf, personen, p => new string[] { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
                 p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangDatum(), p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangUhrzeit(),
                 p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus });
-            CsvExport.CsvSchreiben(daten, datei);
+            try
+            {
+                CsvExport.CsvSchreiben(daten, datei);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Daten konnten nicht exportiert werden.\n\n" + ex.Message, "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return false;
+            }
             foreach (Person p in personen)
             {
                 p.GSLnetExport = true;
                 p.DatenbankAktualisieren();
             }
+            return true;
         }
 
         private void alleEinträgeExportierenToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
             {
-                GslExport(sfdCsvExport.FileName, true);
-                MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (GslExport(sfdCsvExport.FileName, true))
+                    MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -1335,8 +1363,8 @@ namespace QuavaRo
         {
             if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
             {
-                GslExport(sfdCsvExport.FileName, false);
-                MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (GslExport(sfdCsvExport.FileName, false))
+                    MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

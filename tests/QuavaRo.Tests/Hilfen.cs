@@ -115,7 +115,8 @@ namespace QuavaRo.Tests
 
     /// <summary>
     /// Beantwortet modale Dialoge (Meldungen, Eingaben, Dateidialoge des Programms) der Reihe nach,
-    /// während das Programm in ShowDialog wartet; merkt sich den Titel jedes Dialogs. Ein Dialog, der
+    /// während das Programm in ShowDialog wartet; merkt sich den Titel jedes Dialogs und den Text
+    /// jeder Meldung (Monos MessageBox hält ihn im Feld msgbox_text). Ein Dialog, der
     /// nach einer Meldung wieder oben liegt, bekommt die nächste Antwort.
     /// </summary>
     internal sealed class Dialoge : IDisposable
@@ -124,6 +125,7 @@ namespace QuavaRo.Tests
         private Form zuletzt;
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 30 };
         public readonly List<string> Titel = new List<string>();
+        public readonly List<string> Texte = new List<string>();
 
         public Dialoge(params Action<Form>[] antworten)
         {
@@ -139,6 +141,7 @@ namespace QuavaRo.Tests
                 return;
             zuletzt = dialog;
             Titel.Add(dialog.Text);
+            Texte.Add(dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(dialog) as string);
             if (antworten.Count > 0)
                 antworten.Dequeue()(dialog);
             else

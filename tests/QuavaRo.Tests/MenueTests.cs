@@ -39,19 +39,46 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
-        public void OeffnenMitAnderemPasswortMeldetDas()
+        public void OeffnenMitAnderemPasswortOderKeinerListendateiMeldetBeides()
         {
             Datastorage.EingangBuchen(NeuePerson("S1"));
             string datei = Path.Combine(Ordner, "export.bpr");
             Datastorage.ListeSpeichern(datei);
             Datastorage.ListeLeeren();
+            string csv = Path.Combine(Ordner, "personen.csv");
+            File.WriteAllText(csv, "Nummer;Name\nS2;Muster\n");
             Properties.Settings.Default.Passwort = "anders";
+            foreach (string name in new[] { datei, csv })
+            {
+                using (Dialoge d = new Dialoge(Dialoge.Eingabe(name)))
+                {
+                    Handler(f, "importierenToolStripMenuItem_Click");
+                    Assert.Equal("Öffnen", d.Titel.Last());
+                    Assert.Contains("keine QuavaRo-Listendatei oder wurde mit einem anderen Passwort gespeichert", d.Texte.Last());
+                }
+            }
+            Assert.Empty(C<ListView>("lsvPersonen").Items);
+        }
+
+        [Fact]
+        public void OeffnenUebernimmtOhneSeriennummerHoechstensZehnPersonen()
+        {
+            Datastorage.EingangBuchen(NeuePerson("N1"));
+            Datastorage.EingangBuchen(NeuePerson("N2"));
+            string datei = Path.Combine(Ordner, "neu.bpr");
+            Datastorage.ListeSpeichern(datei);
+            Datastorage.ListeLeeren();
+            for (int i = 1; i <= 10; i++)
+                Datastorage.EingangBuchen(NeuePerson("L" + i));
+
             using (Dialoge d = new Dialoge(Dialoge.Eingabe(datei)))
             {
                 Handler(f, "importierenToolStripMenuItem_Click");
-                Assert.Equal("Öffnen", d.Titel.Last());
+                Assert.Equal("Ohne gültige Seriennummer können höchstens 10 Personen registriert werden.", d.Texte.Last());
             }
-            Assert.Empty(C<ListView>("lsvPersonen").Items);
+            Assert.Equal(10, Datastorage.Personen.Count);
+            Assert.Equal(10, C<ListView>("lsvPersonen").Items.Count);
+            Assert.Null(Person.DatenbankLadenNachNummer("N1"));
         }
 
         [Fact]
@@ -61,10 +88,11 @@ namespace QuavaRo.Tests
                 Datastorage.EingangBuchen(NeuePerson("D" + i));
             for (int i = 11; i <= 80; i++)
                 Datastorage.Personenliste(new System.Collections.Generic.List<Person> { NeuePerson("D" + i) }, false);
-            string dokument = null;
-            using (new Dialoge(d => { dokument = ((PrintPreviewDialog)d).Document.DocumentName; d.DialogResult = DialogResult.Cancel; }))
+            using (Dialoge d = new Dialoge())
+            {
                 Handler(f, "druckenToolStripMenuItem_Click");
-            Assert.Equal("QuavaRo Personenliste", dokument);
+                Assert.Single(d.Titel);
+            }
 
             int seiten = 0;
             PrintPageEventArgs seite;
@@ -102,7 +130,9 @@ namespace QuavaRo.Tests
         [Fact]
         public void CsvExporteSchreibenDieZeilenDerListe()
         {
-            Datastorage.EingangBuchen(NeuePerson("C1", sammelplatz: "Nord"));
+            Person c1 = NeuePerson("C1", sammelplatz: "Nord");
+            c1.Merkmale = "Brille; sagt \"hi\"";
+            Datastorage.EingangBuchen(c1);
             Datastorage.EingangBuchen(NeuePerson("C2", sammelplatz: "Süd"));
             Datastorage.Aktualisieren(new Person() { Nummer = "C2", Geloescht = true }, false);
             string datei = Path.Combine(Ordner, "personen.csv");
@@ -112,7 +142,8 @@ namespace QuavaRo.Tests
             string[] zeilen = Zeilen(datei);
             Assert.Equal(2, zeilen.Length);
             Assert.StartsWith("Nummer;Name;Vorname;", zeilen[0]);
-            Assert.StartsWith("C1;NameC1;Vorname;", zeilen[1]);
+            Assert.StartsWith("C1;NameC1;Vorname;;m;", zeilen[1]);
+            Assert.Contains(";\"Brille; sagt \"\"hi\"\"\";", zeilen[1]);
 
             File.Delete(datei);
             using (new Dialoge(Dialoge.Eingabe(datei)))
@@ -142,6 +173,15 @@ namespace QuavaRo.Tests
             Assert.StartsWith("G2;", zeilen[1]);
             Assert.Contains(";;;", zeilen[1]);
             Assert.True(Datastorage.Personen["G2"].GSLnetExport);
+
+            // Ein Ziel, das sich nicht schreiben lässt (auch nicht für root): Meldung, nichts markiert.
+            Datastorage.AusgangBuchen(new Person() { Nummer = "G3" });
+            using (Dialoge d = new Dialoge(Dialoge.Eingabe("/proc/gsl.csv")))
+            {
+                Handler(f, "neueEinträgeExportierenToolStripMenuItem_Click");
+                Assert.StartsWith("Daten konnten nicht exportiert werden.", d.Texte.Last());
+            }
+            Assert.False(Datastorage.Personen["G3"].GSLnetExport);
         }
 
         [Fact]
@@ -192,6 +232,8 @@ namespace QuavaRo.Tests
                 Handler(f, "seriennummerToolStripMenuItem_Click");
                 Handler(f, "infoÜberRegistrierungToolStripMenuItem_Click");
                 Assert.Equal(new[] { "Seriennummer", "Seriennummer", "Info über QuavaRo" }, d.Titel);
+                Assert.Contains("höchstens 10 Personen", d.Texte[1]);
+                Assert.Contains("Nicht lizenziert", d.Texte[2]);
             }
             Assert.Equal("1234-5678-9012", Datastorage.Serial);
             Assert.False(Datastorage.SerialValid);
@@ -202,17 +244,6 @@ namespace QuavaRo.Tests
         {
             Handler(f, "beendenToolStripMenuItem_Click");
             Assert.True(f.IsDisposed || !f.Visible);
-        }
-    }
-
-    public class CsvTests : TestBasis
-    {
-        [Fact]
-        public void LeereZellenBleibenLeerUndTrennzeichenWerdenGeschuetzt()
-        {
-            string datei = Path.Combine(Ordner, "t.csv");
-            CsvExport.CsvSchreiben(new string[,] { { "a", null, "" }, { "x;y", "sagt \"hi\"", "z" } }, datei);
-            Assert.Equal(new[] { "a;;", "\"x;y\";\"sagt \"\"hi\"\"\";z" }, File.ReadAllLines(datei));
         }
     }
 }

@@ -112,9 +112,18 @@ namespace QuavaRo.Tests
         {
             C<TextBox>("txtAusgangNummer").Text = "X9";
             C<ComboBox>("cboTransportmittel").Text = "KTW";
+            C<ComboBox>("cboZielkrankenhaus").Text = "Klinik Süd";
             Handler(f, "btnAustragen_Click");
             Assert.Single(Datastorage.Personen["X9"].Ausgaenge);
             Assert.Equal("1", C<Label>("lblStatusGesamt").Text);
+
+            // Neustart, gespeicherte Personen mit "Ja" übernommen: der Ausgang steht einmal da.
+            f.Close();
+            Datastorage.Personen.Clear();
+            frmMain neu = Hauptfenster(Dialoge.Antwort(DialogResult.Yes));
+            Assert.Single(Datastorage.Personen["X9"].Ausgaenge);
+            Assert.Equal(new[] { "KTW" }, Feld<ComboBox>(neu, "cboTransportmittel").Items.Cast<string>());
+            Assert.Equal(new[] { "Klinik Süd" }, Feld<ComboBox>(neu, "cboZielkrankenhaus").Items.Cast<string>());
         }
 
         [Fact]
@@ -135,6 +144,15 @@ namespace QuavaRo.Tests
             Eingeben("B1", geschlecht: "w");
             Handler(f, "btnEingangSpeichern_Click");
             Assert.Equal("1", C<Label>("lblStatusWeiblich").Text);
+
+            // Zurück zum Behandlungsplatz: die versteckten Kästchen wirken nicht weiter.
+            C<CheckBox>("chkAutonummer").Checked = C<CheckBox>("chkSofortEintragen").Checked = true;
+            Handler(f, "chkAutonummer_Click");
+            modus.SelectedIndex = 0;
+            Assert.False(C<CheckBox>("chkAutonummer").Checked);
+            Assert.False(C<CheckBox>("chkSofortEintragen").Checked);
+            Assert.False(C<TextBox>("txtNummer").ReadOnly);
+            Assert.Equal("", C<TextBox>("txtNummer").Text);
         }
 
         [Fact]

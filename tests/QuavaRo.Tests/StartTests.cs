@@ -57,28 +57,9 @@ namespace QuavaRo.Tests
                 Application.DoEvents();
             }
             Assert.Contains("Personenliste", meldungen.Titel);
+            Assert.True(Datastorage.Entschluesselungsfehler);
             Assert.Empty(Datastorage.Personen);
             zweites.Close();
-        }
-    }
-
-    public class DatenTests : TestBasis
-    {
-        [Fact]
-        public void EingangUndAusgangWerdenGespeichertUndGeladen()
-        {
-            Datastorage.EingangBuchen(NeuePerson("B7", "01.02.2026 10:00:00"));
-            Datastorage.AusgangBuchen(new Person() { Nummer = "B7", Transportmittel = "RTW 1", Zielkrankenhaus = "Klinik", AusgangszeitManuell = "01.02.2026 11:00:00" });
-
-            Person geladen = Person.DatenbankLadenNachNummer("B7");
-
-            Assert.Equal("NameB7", geladen.Name);
-            Assert.Equal("RTW 1", geladen.Transportmittel);
-            Assert.Equal("01.02.2026 10:00:00", Assert.Single(geladen.Eingaenge).Eingangzeit);
-            Assert.Equal("01.02.2026 11:00:00", Assert.Single(geladen.Ausgaenge).Ausgangszeit);
-            Assert.Equal("SP1", geladen.Ausgaenge[0].Sammelplatz);
-            Assert.Equal(new[] { "RTW 1" }, DatabaseApi.RettungsmittelLaden());
-            Assert.Equal(new[] { "Klinik" }, DatabaseApi.KrankenhaeuserLaden());
         }
     }
 }
