@@ -110,17 +110,122 @@ namespace QuavaRo.Tests
             Assert.True(Feld<Label>(f, "lblEntschluesselungsfehler").Visible);
         }
 
+        [Fact]
+        public void PersonLoeschenNachRueckfrageErreichtDieAndereStation()
+        {
+            frmMain f = Hauptfenster();
+            Datastorage.EingangBuchen(NeuePerson("D1"));
+            Datastorage.EingangBuchen(NeuePerson("D2"));
+            ListView liste = Feld<ListView>(f, "lsvPersonen");
+            using (TcpClient station = AndereStation())
+            {
+                liste.Items["D1"].Selected = true;
+                System.ComponentModel.CancelEventArgs oeffnen = new System.ComponentModel.CancelEventArgs();
+                Handler(f, "cmsPersonenliste_Opening", oeffnen);
+                Assert.False(oeffnen.Cancel);
+                using (new Dialoge(Dialoge.Antwort(DialogResult.Cancel)))
+                    Handler(f, "löschenToolStripMenuItem_Click");
+                Assert.True(liste.Items.ContainsKey("D1"));
+                Assert.False(Person.DatenbankLadenNachNummer("D1").Geloescht);
+
+                using (new Dialoge(Dialoge.Antwort(DialogResult.OK)))
+                    Handler(f, "löschenToolStripMenuItem_Click");
+                Assert.False(liste.Items.ContainsKey("D1"));
+                Assert.Equal("1", Feld<Label>(f, "lblStatusGesamt").Text);
+                Assert.True(Person.DatenbankLadenNachNummer("D1").Geloescht);
+                Person empfangen = (Person)Empfangen(station, "Aktualisieren").Inhalt;
+                Assert.Equal("D1", empfangen.Nummer);
+                Assert.True(empfangen.Geloescht);
+            }
+        }
+
+        [Fact]
+        public void AutonummerDerStationZaehltBeiDerAnderenWeiter()
+        {
+            frmMain f = Hauptfenster();
+            Assert.True(Warten(() => NetzwerkServer.GetServerAktiv));
+            NetzwerkClient andere = new NetzwerkClient();
+            int weiter = 0;
+            andere.AutonummerChanged += nummer => weiter = nummer;
+            try
+            {
+                andere.Connect("127.0.0.1", 17230);
+                Assert.True(Warten(() => NetzwerkServer.Count == 1));
+                Feld<CheckBox>(f, "chkAutonummer").Checked = true;
+                Handler(f, "chkAutonummer_Click");
+                Handler(f, "btnEingangSpeichern_Click");
+                Assert.True(Warten(() => weiter == 2));
+            }
+            finally
+            {
+                andere.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DatenabgleichBringtFruehereBuchungenZurNeuVerbundenenStation()
+        {
+            frmMain f = Hauptfenster();
+            Datastorage.EingangBuchen(NeuePerson("V1"));
+            using (TcpClient station = AndereStation())
+            {
+                Empfangen(station, "Personenliste");
+                Handler(f, "tmrDatenabgleich_Tick");
+                Assert.Contains((List<Person>)Empfangen(station, "Personenliste").Inhalt, p => p.Nummer == "V1");
+            }
+        }
+
+        /// <summary>
+        /// Eine andere Station, die sich mit dem Server des Hauptfensters verbindet.
+        /// </summary>
+        private static TcpClient AndereStation()
+        {
+            Assert.True(Warten(() => NetzwerkServer.GetServerAktiv));
+            TcpClient station = new TcpClient("127.0.0.1", 17230);
+            station.GetStream().ReadTimeout = 10000;
+            Assert.True(Warten(() => NetzwerkServer.Count == 1));
+            return station;
+        }
+
+        /// <summary>
+        /// Liest bis zur nächsten Nachricht des Typs und entschlüsselt sie, wie eine Station mit dem Passwort es tut.
+        /// </summary>
+        private static Nachricht Empfangen(TcpClient station, string typ)
+        {
+            List<byte> puffer = new List<byte>();
+            byte[] block = new byte[65536];
+            while (true)
+            {
+                int ende = Encoding.ASCII.GetString(puffer.ToArray()).IndexOf("<ETX>");
+                if (ende < 0)
+                {
+                    puffer.AddRange(block.Take(station.GetStream().Read(block, 0, block.Length)));
+                    continue;
+                }
+                using (CryptoStream crypt = new CryptoStream(new MemoryStream(puffer.Take(ende).ToArray()), Des(Properties.Settings.Default.Passwort).CreateDecryptor(), CryptoStreamMode.Read))
+                {
+                    puffer.RemoveRange(0, ende + 5);
+                    Nachricht nachricht = (Nachricht)new BinaryFormatter().Deserialize(crypt);
+                    if (nachricht.Nachrichtentyp == typ)
+                        return nachricht;
+                }
+            }
+        }
+
         /// <summary>
         /// Nachricht so verpackt, wie eine Station mit dem angegebenen Passwort sie sendet.
         /// </summary>
         private static byte[] Verschluesseln(Nachricht nachricht, string passwort)
         {
-            TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider() { Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 };
-            des.Key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passwort));
             MemoryStream puffer = new MemoryStream();
-            using (CryptoStream crypt = new CryptoStream(puffer, des.CreateEncryptor(), CryptoStreamMode.Write))
+            using (CryptoStream crypt = new CryptoStream(puffer, Des(passwort).CreateEncryptor(), CryptoStreamMode.Write))
                 new BinaryFormatter().Serialize(crypt, nachricht);
             return puffer.ToArray().Concat(Encoding.ASCII.GetBytes("<ETX>")).ToArray();
+        }
+
+        private static TripleDESCryptoServiceProvider Des(string passwort)
+        {
+            return new TripleDESCryptoServiceProvider() { Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7, Key = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(passwort)) };
         }
     }
 }
