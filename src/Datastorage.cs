@@ -790,7 +790,7 @@ namespace QuavaRo
         /// New persons are first added and reported together in one list event. The second pass
         /// then merges every person, including the new ones, without saving the list. For a new
         /// person this finds no changes unless its data differs from itself, so the first pass
-        /// alone creates its record.
+        /// alone creates its record with its entries and exits.
         /// </summary>
         public static void Personenliste(List<Person> personen, Boolean ImNetzwerkSenden)
         {
@@ -801,8 +801,12 @@ namespace QuavaRo
                 {
                     Personen.Add(person.Nummer, person);
 
-                    //Person in Datenbank anlegen
+                    //Person mit ihren Eingängen und Ausgängen in Datenbank anlegen
                     person.DatenbankAnlegen();
+                    foreach (Eingang eingang in person.Eingaenge)
+                        eingang.DatenbankSpeichern(person.Nummer);
+                    foreach (Ausgang ausgang in person.Ausgaenge)
+                        ausgang.DatenbankSpeichern(person.Nummer);
 
                     Nummern.Add(person.Nummer);
                 }
@@ -813,9 +817,8 @@ namespace QuavaRo
 
             foreach (Person person in personen)
             {
-                // Entries and exits of persons that were added in the first pass are not written
-                // by DatenbankAnlegen above; here they already match the stored object, so they
-                // are not saved as new either.
+                // Entries and exits of persons that were added in the first pass were written
+                // there; here they already match the stored object, so they are not saved again.
                 Aktualisieren(person, ImNetzwerkSenden, false);
             }
         }

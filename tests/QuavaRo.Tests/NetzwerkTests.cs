@@ -167,11 +167,22 @@ namespace QuavaRo.Tests
         {
             frmMain f = Hauptfenster();
             Datastorage.EingangBuchen(NeuePerson("V1"));
+            Datastorage.AusgangBuchen(new Person() { Nummer = "V1" });
             using (TcpClient station = AndereStation())
             {
                 Empfangen(station, "Personenliste");
                 Handler(f, "tmrDatenabgleich_Tick");
-                Assert.Contains((List<Person>)Empfangen(station, "Personenliste").Inhalt, p => p.Nummer == "V1");
+                List<Person> liste = (List<Person>)Empfangen(station, "Personenliste").Inhalt;
+                Assert.Contains(liste, p => p.Nummer == "V1");
+
+                // Die empfangende Station mit eigener Datenbank verarbeitet die Liste wie NetzwerkClient.ProcessData.
+                Datastorage.WorkPath = Path.Combine(Ordner, "Station2");
+                DatabaseApi.DatenbankAnlegen();
+                Datastorage.Personen.Clear();
+                Datastorage.Personenliste(liste, false);
+                Person gespeichert = Person.DatenbankLadenNachNummer("V1");
+                Assert.Single(gespeichert.Eingaenge);
+                Assert.Single(gespeichert.Ausgaenge);
             }
         }
 
