@@ -1352,11 +1352,7 @@ namespace QuavaRo
 
         private void alleEinträgeExportierenToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
-            {
-                if (GslExport(sfdCsvExport.FileName, true))
-                    MessageBox.Show("Export abgeschlossen.", "GSL.net Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            }
+            gSLnetExportToolStripMenuItem_Click(sender, e);
         }
 
         private void neueEinträgeExportierenToolStripMenuItem_Click(object sender, EventArgs e)
