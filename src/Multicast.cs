@@ -88,6 +88,8 @@ namespace QuavaRo
             catch (Exception e)
             {
                 Logging.Error("Multicast", "Verbinden", e.ToString());
+                if (sock != null)
+                    sock.Close();
                 Erfolg = false;
             }
             return Erfolg;
@@ -116,7 +118,8 @@ namespace QuavaRo
                 int read = sock.ReceiveFrom(data, ref ep);          // Auslesen
 
                 string sData = Encoding.ASCII.GetString(data, 0, read); // Umwandeln
-                DatenEmpfangen(sData, ep.ToString());                   // Eventhandler aufrufen
+                if (DatenEmpfangen != null)
+                    DatenEmpfangen(sData, ep.ToString());               // Eventhandler aufrufen
             }
         }
 
@@ -130,7 +133,7 @@ namespace QuavaRo
                 sock.ReceiveFrom(data, ref ep);
 
                 Ergebnis = getObjectWithByteArray(data);    // Umwandeln, nicht nur einfache Textuebergabe
-                if(Ergebnis != null)
+                if(Ergebnis != null && ObjectEmpfangen != null)
                     ObjectEmpfangen(Ergebnis, ep.ToString());
             }
         }
@@ -195,8 +198,8 @@ namespace QuavaRo
             }
         }
 
-        // Laesst beim Empfang nur eigene Typen, einfache Werte und generische Collections davon zu
-        private sealed class ErlaubteTypenBinder : SerializationBinder
+        // Laesst beim Empfang (auch ueber TCP) nur eigene Typen, einfache Werte und generische Collections davon zu
+        internal sealed class ErlaubteTypenBinder : SerializationBinder
         {
             public override Type BindToType(string assemblyName, string typeName)
             {

@@ -25,7 +25,7 @@ namespace QuavaRo
         private string Temp = "";
         public bool Verbunden;
         private System.Timers.Timer tmrTTL;
-        private BinaryFormatter formatter = new BinaryFormatter();
+        private BinaryFormatter formatter = new BinaryFormatter() { Binder = new Multicast.ErlaubteTypenBinder() };
         private string ServerIP = "";
         private char ETX = (char)3;
 
@@ -163,6 +163,8 @@ namespace QuavaRo
             catch (SocketException ex)
             {
                 Logging.Debug("NetzwerkClient", "WaitForData", ex.ToString());
+                Verbunden = false;
+                OnConnectionClosed(ServerIP);
             }
         }
 
@@ -212,6 +214,7 @@ namespace QuavaRo
                         Temp = Encoding.ASCII.GetString(byteList.ToArray());
                         while (Temp.Contains("<ETX>"))
                         {
+                            nachricht = null;
                             temp = new byte[Temp.IndexOf("<ETX>")];
                             byteList.CopyTo(0, temp, 0, Encoding.ASCII.GetString(byteList.ToArray()).IndexOf("<ETX>"));
                             byte[] remainingBytes = new byte[Temp.Length - Temp.IndexOf("<ETX>") - 5];
@@ -262,7 +265,7 @@ namespace QuavaRo
                 string hexValue1 = string.Empty;
                 foreach (byte b in ex.BytesUnknown)
                 {
-                    hexValue1 = string.Format("0x{0:X2} ", b);
+                    hexValue1 += string.Format("0x{0:X2} ", b);
                 }
                 
                 Logging.Error("NetzwerkClient", "OnDataReceived [4]", hexValue1 + "\n" + ex.ToString());

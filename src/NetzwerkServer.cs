@@ -1,5 +1,6 @@
 using QuavaRo.Properties;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -17,10 +18,10 @@ namespace QuavaRo
     class NetzwerkServer
     {
         static bool ServerRunning = false;
-        private static BinaryFormatter formatter = new BinaryFormatter();
+        private static BinaryFormatter formatter = new BinaryFormatter() { Binder = new Multicast.ErlaubteTypenBinder() };
         public static AsyncCallback pfnWorkerCallBack;
-        //das ist das Dictionary, das die Client Connections abspeichert
-        private static Dictionary<string, SocketPacket> workerSockets = new Dictionary<string, SocketPacket>();
+        //das ist das Dictionary, das die Client Connections abspeichert; Timer, Accept und Empfang greifen gleichzeitig darauf zu
+        private static IDictionary<string, SocketPacket> workerSockets = new ConcurrentDictionary<string, SocketPacket>();
         public static Socket m_socListener;
         private static object LockObject = new Object();
         private static System.Timers.Timer timer = new System.Timers.Timer();
@@ -156,6 +157,8 @@ namespace QuavaRo
             catch (SocketException se)
             {
                 Logging.Error("NetzwerkServer", "StartServer", se.ToString());
+                if (m_socListener != null)
+                    m_socListener.Close();
             }
             return ServerRunning;
         }
@@ -346,6 +349,7 @@ namespace QuavaRo
                     DataFromSocket = System.Text.Encoding.ASCII.GetString(workerSockets[IPEndpoint].byteList.ToArray());
                     while (DataFromSocket.Contains("<ETX>"))
                     {
+                        incomingNachricht = null;
                         chData = new byte[DataFromSocket.IndexOf("<ETX>")];
                         workerSockets[IPEndpoint].byteList.CopyTo(0, chData, 0, System.Text.Encoding.ASCII.GetString(workerSockets[IPEndpoint].byteList.ToArray()).IndexOf("<ETX>"));
                         byte[] tempbuffer = new byte[DataFromSocket.Length - DataFromSocket.IndexOf("<ETX>") - 5];
@@ -427,7 +431,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (workerSockets.ContainsValue((SocketPacket)asyn.AsyncState))
+                    if (workerSockets.Values.Contains((SocketPacket)asyn.AsyncState))
                     {
                         string IpEndpointTemp = "";
                         try
@@ -507,7 +511,10 @@ namespace QuavaRo
             }
             catch (Exception ex)
             {
-                Logging.Error("NetzwerkServer", "OnDataReceived", ex.ToString());
+                if (!IPEndpoint.Equals(""))
+                    OnError("ERROR", "OnDataReceived", ex.ToString(), IPEndpoint);
+                else
+                    Logging.Error("NetzwerkServer", "OnDataReceived", ex.ToString());
             }
         }
 
@@ -693,6 +700,8 @@ namespace QuavaRo
                 Logging.Debug("NetzwerkServer", "StopServer [1]", ex.ToString());
             }
             ServerRunning = false;
+            timer.Stop();
+            timer.Elapsed -= new ElapsedEventHandler(timer_Elapsed);
             try
             {
                 m_socListener.Shutdown(System.Net.Sockets.SocketShutdown.Both);

@@ -50,6 +50,34 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
+        public void EmpfangOhneAngemeldetenHandlerLaeuftWeiter()
+        {
+            foreach (bool objekte in new[] { true, false })
+            {
+                Multicast mc = new Multicast(objekte ? 9051 : 9052);
+                Assert.True(mc.Verbinden(objekte, ""));
+                try
+                {
+                    using (UdpClient sender = new UdpClient())
+                    {
+                        byte[] daten = objekte ? mc.getByteArrayWithObject("127.0.0.1") : Encoding.ASCII.GetBytes("127.0.0.1");
+                        sender.Send(daten, daten.Length, "127.0.0.1", objekte ? 9051 : 9052);
+                        Thread.Sleep(300);
+                        string empfangen = null;
+                        mc.ObjectEmpfangen += (d, absender) => empfangen = (string)d;
+                        mc.DatenEmpfangen += (d, absender) => empfangen = d;
+                        sender.Send(daten, daten.Length, "127.0.0.1", objekte ? 9051 : 9052);
+                        Assert.True(Warten(() => empfangen == "127.0.0.1"));
+                    }
+                }
+                finally
+                {
+                    mc.Trennen();
+                }
+            }
+        }
+
+        [Fact]
         public void AngekuendigteStationWirdVerbundenUndVerabschiedet()
         {
             frmMain f = Hauptfenster();
@@ -108,6 +136,73 @@ namespace QuavaRo.Tests
             Assert.Empty(Datastorage.Personen);
             Handler(f, "tmrPing_Tick");
             Assert.True(Feld<Label>(f, "lblEntschluesselungsfehler").Visible);
+        }
+
+        [Fact]
+        public void NachrichtMitFremdemTypLesenWederClientNochServer()
+        {
+            byte[] daten = Verschluesseln(new Nachricht() { Nachrichtentyp = "Personenliste", Inhalt = new System.Collections.ArrayList { NeuePerson("F1") } }, "geheim");
+            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
+            station.Start();
+            Assert.True(NetzwerkServer.StartServer(17242));
+            NetzwerkClient client = new NetzwerkClient();
+            try
+            {
+                client.Connect("127.0.0.1", 17241);
+                using (TcpClient verbindung = station.AcceptTcpClient())
+                {
+                    verbindung.GetStream().Write(daten, 0, daten.Length);
+                    Assert.True(Warten(() => Datastorage.Entschluesselungsfehler));
+                }
+                Datastorage.Entschluesselungsfehler = false;
+                using (TcpClient zumServer = new TcpClient("127.0.0.1", 17242))
+                {
+                    zumServer.GetStream().Write(daten, 0, daten.Length);
+                    Assert.True(Warten(() => Datastorage.Entschluesselungsfehler));
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                station.Stop();
+                NetzwerkServer.StopServer();
+            }
+        }
+
+        [Fact]
+        public void UnlesbareZweiteNachrichtImSelbenBlockWiederholtDieErsteNicht()
+        {
+            Datastorage.EingangBuchen(NeuePerson("W1"));
+            Person abfahrt = new Person() { Nummer = "W1", Transportmittel = "RTW" };
+            abfahrt.Ausgaenge.Add(new Ausgang() { Ausgangszeit = DateTime.Now.ToString(), Sammelplatz = "SP1" });
+            byte[] erste;
+            // Beide Nachrichten sollen im selben 1024-Byte-Block beim Client ankommen.
+            do
+            {
+                abfahrt.Merkmale += "x";
+                erste = Verschluesseln(new Nachricht() { Nachrichtentyp = "AusgangBuchen", Inhalt = abfahrt }, "geheim");
+            } while (erste.Length % 1024 == 0 || erste.Length % 1024 > 1000);
+            byte[] daten = erste.Concat(new byte[16]).Concat(Encoding.ASCII.GetBytes("<ETX>")).ToArray();
+
+            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
+            station.Start();
+            NetzwerkClient client = new NetzwerkClient();
+            try
+            {
+                client.Connect("127.0.0.1", 17241);
+                using (TcpClient verbindung = station.AcceptTcpClient())
+                {
+                    verbindung.GetStream().Write(daten, 0, daten.Length);
+                    Assert.True(Warten(() => Datastorage.Personen["W1"].Ausgaenge.Count > 0));
+                    Thread.Sleep(300);
+                    Assert.Single(Datastorage.Personen["W1"].Ausgaenge);
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                station.Stop();
+            }
         }
 
         [Fact]
