@@ -394,7 +394,7 @@ namespace QuavaRo
                 OnEingang(person);
             }
             else
-                Datastorage.Aktualisieren(person, Netzwerk);
+                Datastorage.Aktualisieren(person, Netzwerk, true);
         }
 
         public static void EingangBuchen(Person person)
@@ -435,8 +435,8 @@ namespace QuavaRo
                     // Merge rule used for every text field: a null stored value is always
                     // replaced, even by null or an empty value. A non-null stored value is
                     // replaced only by a different, non-empty incoming value, so a blank from
-                    // another station never erases data. A null incoming value here throws.
-                    if (!Personen[person.Nummer].Name.Equals(person.Name) && !person.Name.Equals(""))
+                    // another station never erases data. A null incoming value counts as blank.
+                    if (!Personen[person.Nummer].Name.Equals(person.Name) && !String.IsNullOrEmpty(person.Name))
                     {
                         Personen[person.Nummer].Name = person.Name;
                         aenderung = true;
@@ -454,7 +454,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Vorname.Equals(person.Vorname) && !person.Vorname.Equals(""))
+                    if (!Personen[person.Nummer].Vorname.Equals(person.Vorname) && !String.IsNullOrEmpty(person.Vorname))
                     {
                         Personen[person.Nummer].Vorname = person.Vorname;
                         aenderung = true;
@@ -472,7 +472,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Geburtsdatum.Equals(person.Geburtsdatum) && !person.Geburtsdatum.Equals(""))
+                    if (!Personen[person.Nummer].Geburtsdatum.Equals(person.Geburtsdatum) && !String.IsNullOrEmpty(person.Geburtsdatum))
                     {
                         Personen[person.Nummer].Geburtsdatum = person.Geburtsdatum;
                         aenderung = true;
@@ -490,7 +490,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Geschlecht.Equals(person.Geschlecht) && !person.Geschlecht.Equals(""))
+                    if (!Personen[person.Nummer].Geschlecht.Equals(person.Geschlecht) && !String.IsNullOrEmpty(person.Geschlecht))
                     {
                         Personen[person.Nummer].Geschlecht = person.Geschlecht;
                         aenderung = true;
@@ -508,7 +508,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Strasse.Equals(person.Strasse) && !person.Strasse.Equals(""))
+                    if (!Personen[person.Nummer].Strasse.Equals(person.Strasse) && !String.IsNullOrEmpty(person.Strasse))
                     {
                         Personen[person.Nummer].Strasse = person.Strasse;
                         aenderung = true;
@@ -526,7 +526,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].PLZ.Equals(person.PLZ) && !person.PLZ.Equals(""))
+                    if (!Personen[person.Nummer].PLZ.Equals(person.PLZ) && !String.IsNullOrEmpty(person.PLZ))
                     {
                         Personen[person.Nummer].PLZ = person.PLZ;
                         aenderung = true;
@@ -544,7 +544,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Ort.Equals(person.Ort) && !person.Ort.Equals(""))
+                    if (!Personen[person.Nummer].Ort.Equals(person.Ort) && !String.IsNullOrEmpty(person.Ort))
                     {
                         Personen[person.Nummer].Ort = person.Ort;
                         aenderung = true;
@@ -562,7 +562,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].StaatBundesland.Equals(person.StaatBundesland) && !person.StaatBundesland.Equals(""))
+                    if (!Personen[person.Nummer].StaatBundesland.Equals(person.StaatBundesland) && !String.IsNullOrEmpty(person.StaatBundesland))
                     {
                         Personen[person.Nummer].StaatBundesland = person.StaatBundesland;
                         aenderung = true;
@@ -580,7 +580,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Merkmale.Equals(person.Merkmale) && !person.Merkmale.Equals(""))
+                    if (!Personen[person.Nummer].Merkmale.Equals(person.Merkmale) && !String.IsNullOrEmpty(person.Merkmale))
                     {
                         Personen[person.Nummer].Merkmale = person.Merkmale;
                         aenderung = true;
@@ -598,7 +598,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Transportmittel.Equals(person.Transportmittel) && !person.Transportmittel.Equals(""))
+                    if (!Personen[person.Nummer].Transportmittel.Equals(person.Transportmittel) && !String.IsNullOrEmpty(person.Transportmittel))
                     {
                         Personen[person.Nummer].Transportmittel = person.Transportmittel;
                         aenderung = true;
@@ -616,7 +616,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Zielkrankenhaus.Equals(person.Zielkrankenhaus) && !person.Zielkrankenhaus.Equals(""))
+                    if (!Personen[person.Nummer].Zielkrankenhaus.Equals(person.Zielkrankenhaus) && !String.IsNullOrEmpty(person.Zielkrankenhaus))
                     {
                         Personen[person.Nummer].Zielkrankenhaus = person.Zielkrankenhaus;
                         aenderung = true;
@@ -657,7 +657,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Sichtungskategorie.Equals(person.Sichtungskategorie) && !person.Sichtungskategorie.Equals(""))
+                    if (!Personen[person.Nummer].Sichtungskategorie.Equals(person.Sichtungskategorie) && !String.IsNullOrEmpty(person.Sichtungskategorie))
                     {
                         Personen[person.Nummer].Sichtungskategorie = person.Sichtungskategorie;
                         aenderung = true;
@@ -674,7 +674,7 @@ namespace QuavaRo
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Fachrichtung.Equals(person.Fachrichtung) && !person.Fachrichtung.Equals(""))
+                    if (!Personen[person.Nummer].Fachrichtung.Equals(person.Fachrichtung) && !String.IsNullOrEmpty(person.Fachrichtung))
                     {
                         Personen[person.Nummer].Fachrichtung = person.Fachrichtung;
                         aenderung = true;
@@ -684,16 +684,16 @@ namespace QuavaRo
 
                 #region Intubiert
 
-                // Intubiert is compared against "" rather than null, so it is assumed never to be
-                // null on either side. An empty incoming value never overwrites a stored one.
-                if (Personen[person.Nummer].Intubiert.Equals("") && !person.Intubiert.Equals(""))
+                // The stored Intubiert is compared against "" rather than null, so it is assumed
+                // never to be null. An empty or null incoming value never overwrites a stored one.
+                if (Personen[person.Nummer].Intubiert.Equals("") && !String.IsNullOrEmpty(person.Intubiert))
                 {
                     Personen[person.Nummer].Intubiert = person.Intubiert;
                     aenderung = true;
                 }
                 else
                 {
-                    if (!Personen[person.Nummer].Intubiert.Equals(person.Intubiert) && !person.Intubiert.Equals(""))
+                    if (!Personen[person.Nummer].Intubiert.Equals(person.Intubiert) && !String.IsNullOrEmpty(person.Intubiert))
                     {
                         Personen[person.Nummer].Intubiert = person.Intubiert;
                         aenderung = true;
@@ -933,7 +933,6 @@ namespace QuavaRo
             try
             {
                 List<Person> pers = new List<Person>();
-                System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Create);
                 System.IO.MemoryStream memorystream = new System.IO.MemoryStream();
                 XmlSerializer serialize = new XmlSerializer(typeof(List<Person>));
                 foreach (Person person in Personen.Values)
@@ -947,11 +946,15 @@ namespace QuavaRo
                 String Inhalt = Crypt.EncryptString(new System.IO.StreamReader(memorystream).ReadToEnd(), Properties.Settings.Default.Passwort);
 
                 byte[] daten = new UTF8Encoding().GetBytes(Inhalt);
+                // The file is truncated only now, after serializing and encrypting succeeded.
+                System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Create);
                 filestream.Write(daten, 0, daten.Length);
                 filestream.Close();
             }
             catch (Exception)
             {
+                // Passed on, so the caller can report that the list was not saved.
+                throw;
             }
             finally
             {
@@ -1116,7 +1119,7 @@ namespace QuavaRo
                         {
                             //aktualisieren + in Datenbank speichern
                             Datastorage.Aktualisieren(person, true, false);
-                            person.DatenbankAktualisieren();
+                            Datastorage.Personen[person.Nummer].DatenbankAktualisieren();
                         }
                     }
                     OnListeLaden();
@@ -1125,6 +1128,8 @@ namespace QuavaRo
                 {
                     // Decryption errors are passed on so the caller can detect a wrong password;
                     // all other errors are only logged.
+                    Person.DatenbankAnlegenAbschliessen(ref m_dbConnectionPerson);
+                    m_dbConnectionEingang?.Close();
                     throw ex;
                 }
                 catch (Exception ex)
@@ -1132,9 +1137,10 @@ namespace QuavaRo
                     Logging.Error("Datastorage", "ListeLaden", ex.ToString());
                 }
             }
-            // The person connection is closed even when the file is missing or an error was
-            // logged. A CryptographicException thrown above skips this step.
+            // Both connections are closed even when the file is missing or an error was logged;
+            // a CryptographicException closes them before it is passed on.
             Person.DatenbankAnlegenAbschliessen(ref m_dbConnectionPerson);
+            m_dbConnectionEingang?.Close();
             return vollstaendig;
         }
 
@@ -1185,11 +1191,12 @@ namespace QuavaRo
             {
                 if (System.IO.File.Exists(Datei))
                 {
-                    System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open);
-                    XmlSerializer serialize = new XmlSerializer(typeof(List<String>));
-                    // A missing or unreadable file yields an empty list, not an error.
-                    rm = (List<String>)serialize.Deserialize(filestream);
-                    filestream.Close();
+                    using (System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open))
+                    {
+                        XmlSerializer serialize = new XmlSerializer(typeof(List<String>));
+                        // A missing or unreadable file yields an empty list, not an error.
+                        rm = (List<String>)serialize.Deserialize(filestream);
+                    }
                 }
             }
             catch (Exception)
@@ -1318,11 +1325,12 @@ namespace QuavaRo
             {
                 if (System.IO.File.Exists(Datei))
                 {
-                    System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open);
-                    XmlSerializer serialize = new XmlSerializer(typeof(Settings));
-                    // A missing or corrupt file yields default Settings.
-                    ret = (Settings)serialize.Deserialize(filestream);
-                    filestream.Close();
+                    using (System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open))
+                    {
+                        XmlSerializer serialize = new XmlSerializer(typeof(Settings));
+                        // A missing or corrupt file yields default Settings.
+                        ret = (Settings)serialize.Deserialize(filestream);
+                    }
                 }
             }
             catch (Exception)
@@ -1445,7 +1453,7 @@ namespace QuavaRo
                         {
                             transportiert = true;
                             //Falls kein Transportmittel eingetragen wurde dann zählt der Abgang nicht!
-                            if (person.Transportmittel.Trim().Equals(""))
+                            if (String.IsNullOrWhiteSpace(person.Transportmittel))
                                 break;
                             else
                             {

@@ -8,6 +8,7 @@ namespace QuavaRo
         // Event
         public delegate void NewMessageHandler(string Message);
         public static event NewMessageHandler NewMessage;
+        private static object LockObject = new object();
         protected static void OnNewMessage(string Message)
         {
             if(NewMessage != null)
@@ -45,9 +46,13 @@ namespace QuavaRo
                 OnNewMessage(Logging);
                 System.Console.WriteLine(Logging);
 
-                StreamWriter sw = new StreamWriter(Datastorage.WorkPath + @"\Logging.txt", true);     // true = appand es kommt nichts weg. So kann der Client gut mitlesen
-                sw.WriteLine(Logging.Replace("\r", " /").Replace("\n", " \\"));
-                sw.Close();
+                // Empfangs-Threads und Oberfläche schreiben nacheinander, nicht gleichzeitig
+                lock (LockObject)
+                {
+                    StreamWriter sw = new StreamWriter(Datastorage.WorkPath + @"\Logging.txt", true);     // true = appand es kommt nichts weg. So kann der Client gut mitlesen
+                    sw.WriteLine(Logging.Replace("\r", " /").Replace("\n", " \\"));
+                    sw.Close();
+                }
             }
             catch (Exception)
             {

@@ -1194,7 +1194,16 @@ namespace QuavaRo
         private void exportierenToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (DialogResult.OK.Equals(sfdExport.ShowDialog()))
-                Datastorage.ListeSpeichern(sfdExport.FileName);
+            {
+                try
+                {
+                    Datastorage.ListeSpeichern(sfdExport.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Die Liste konnte nicht gespeichert werden.\n\n" + ex.Message, "Speichern unter", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
+            }
         }
 
         private void druckenToolStripMenuItem_Click(object sender, EventArgs e)

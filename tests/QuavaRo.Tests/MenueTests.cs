@@ -39,6 +39,34 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
+        public void MisslungenesSpeichernWirdGemeldet()
+        {
+            Datastorage.EingangBuchen(NeuePerson("S1"));
+            using (Dialoge d = new Dialoge(Dialoge.Eingabe("/proc/liste.bpr")))
+            {
+                Handler(f, "exportierenToolStripMenuItem_Click");
+                Assert.Equal("Speichern unter", d.Titel.Last());
+                Assert.StartsWith("Die Liste konnte nicht gespeichert werden.", d.Texte.Last());
+            }
+        }
+
+        [Fact]
+        public void OeffnenBehaeltDieNeuerenDatenEinerBekanntenPerson()
+        {
+            Datastorage.EingangBuchen(NeuePerson("S1"));
+            string datei = Path.Combine(Ordner, "export.bpr");
+            Datastorage.ListeSpeichern(datei);
+            Person nachgetragen = NeuePerson("S1");
+            nachgetragen.Ort = "Ahaus";
+            Datastorage.EingangBuchen(nachgetragen);
+
+            using (new Dialoge(Dialoge.Eingabe(datei)))
+                Handler(f, "importierenToolStripMenuItem_Click");
+            Assert.Equal("Ahaus", Datastorage.Personen["S1"].Ort);
+            Assert.Equal("Ahaus", Person.DatenbankLadenNachNummer("S1").Ort);
+        }
+
+        [Fact]
         public void OeffnenMitAnderemPasswortOderKeinerListendateiMeldetBeides()
         {
             Datastorage.EingangBuchen(NeuePerson("S1"));

@@ -206,6 +206,28 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
+        public void EmpfangeneBuchungEinerBekanntenPersonWirdUebernommenAberNichtZurueckgesendet()
+        {
+            frmMain f = Hauptfenster();
+            using (TcpClient station = AndereStation())
+            {
+                Empfangen(station, "Personenliste");
+                Datastorage.EingangBuchen(NeuePerson("E1"));
+                Empfangen(station, "EingangBuchen");
+
+                // Die andere Station hat einen neuen Vornamen, den Namen nicht (null).
+                Person andere = NeuePerson("E1");
+                andere.Name = null;
+                andere.Vorname = "Neu";
+                new NetzwerkClient().ProcessData(new Nachricht() { Nachrichtentyp = "EingangBuchen", Inhalt = andere });
+                Assert.Equal("Neu", Datastorage.Personen["E1"].Vorname);
+                Assert.Equal("NameE1", Datastorage.Personen["E1"].Name);
+                Thread.Sleep(300);
+                Assert.False(station.GetStream().DataAvailable);
+            }
+        }
+
+        [Fact]
         public void PersonLoeschenNachRueckfrageErreichtDieAndereStation()
         {
             frmMain f = Hauptfenster();

@@ -108,6 +108,19 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
+        public void AusgangOhneTransportmittelZaehltNichtAlsTransportiertUndBeendetDieZaehlungNicht()
+        {
+            // Vom Webportal kann eine Person mit Ausgang, aber ohne Transportmittel (null) kommen.
+            Person ohne = NeuePerson("T1");
+            ohne.Transportmittel = null;
+            ohne.Ausgaenge.Add(new Ausgang() { Ausgangszeit = DateTime.Now.ToString(), Sammelplatz = "SP1" });
+            Datastorage.Personenliste(new System.Collections.Generic.List<Person> { ohne, NeuePerson("T2") }, false);
+            Assert.Equal("2", C<Label>("lblStatusGesamt").Text);
+            Assert.Equal("1", C<Label>("lblStatusAktuell").Text);
+            Assert.Equal("0", C<Label>("lblStatusTransportiert").Text);
+        }
+
+        [Fact]
         public void UnbekannteNummerImAusgangWirdAlsNeuePersonGebucht()
         {
             C<TextBox>("txtAusgangNummer").Text = "X9";
