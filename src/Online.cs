@@ -432,6 +432,11 @@ namespace QuavaRo
                                 break;
                         }
                     }
+                    else
+                    {
+                        OnError("1000: " + responseString);
+                        ProcessReturnOK = false;
+                    }
 
                     if (ProcessReturnOK)
                     {
@@ -660,6 +665,8 @@ namespace QuavaRo
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                     StreamReader sr = new StreamReader(response.GetResponseStream());
                     String responseString = sr.ReadToEnd();
+                    sr.Close();
+                    response.Close();
                     Logging.Debug(nameof(Online), nameof(Synchronisieren), responseString);
                 }
             }

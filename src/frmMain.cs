@@ -566,6 +566,7 @@ namespace QuavaRo
                     }
 
                     CsvExport.CsvSchreiben(daten, sfdCsvExport.FileName);
+                    MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
                 {
@@ -573,7 +574,6 @@ namespace QuavaRo
                 }
                 // The cursor is reset after both success and failure of the export.
                 Cursor.Current = Cursors.Default;
-                MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -610,6 +610,7 @@ namespace QuavaRo
                     // File.WriteAllText without an encoding argument writes UTF-8 without a byte
                     // order mark.
                     File.WriteAllText(sfdCsvExport.FileName, sb.ToString());
+                    MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
                 {
@@ -617,7 +618,6 @@ namespace QuavaRo
                 }
                 // The cursor is reset after both success and failure of the export.
                 Cursor.Current = Cursors.Default;
-                MessageBox.Show("Daten exportiert.", "CSV Export", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

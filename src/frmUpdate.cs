@@ -62,9 +62,9 @@ namespace QuavaRo {
                 request.Method = "GET";
                 request.MediaType = "HTTP/1.1";
                 
-                StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8);
-                getVersionXML = sr.ReadToEnd();
-                sr.Close();
+                using (StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8)) {
+                    getVersionXML = sr.ReadToEnd();
+                }
 
                 Version v2 = new Version(getVersionXML);
                 Version v1 = Assembly.GetExecutingAssembly().GetName().Version;
@@ -105,9 +105,9 @@ namespace QuavaRo {
                 request.Method = "GET";
                 request.MediaType = "HTTP/1.1";
 
-                StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8);
-                getVersionXML = sr.ReadToEnd();
-                sr.Close();
+                using (StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8)) {
+                    getVersionXML = sr.ReadToEnd();
+                }
 
                 Version v2 = new Version(getVersionXML);
                 Version v1 = Assembly.GetExecutingAssembly().GetName().Version;

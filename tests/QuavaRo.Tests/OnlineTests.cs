@@ -130,6 +130,36 @@ namespace QuavaRo.Tests
         }
 
         [Fact]
+        public void FehlercodeImInhaltDerAntwortIstKeinErfolg()
+        {
+            System.Net.HttpListener portal = new System.Net.HttpListener();
+            portal.Prefixes.Add("http://127.0.0.1:18091/");
+            portal.Start();
+            try
+            {
+                Datastorage.WebAPI.HostUrlSetzen("http://127.0.0.1:18091/");
+                Datastorage.Einsatz = new Einsatz() { ID = "1", Bezeichnung = "Test" };
+                bool ok = false;
+                string fehler = null;
+                Datastorage.WebAPI.OnlineOKEvent += () => ok = true;
+                Datastorage.WebAPI.ErrorEvent += meldung => fehler = meldung;
+                Datastorage.WebAPI.Senden();
+                // HTTP 200, der Fehler steht nur im returnCode.
+                System.Net.HttpListenerContext anfrage = portal.GetContext();
+                byte[] antwort = Encoding.UTF8.GetBytes("{\"returnCode\": 404, \"data\": \"Einsatz nicht gefunden\"}");
+                anfrage.Response.OutputStream.Write(antwort, 0, antwort.Length);
+                anfrage.Response.Close();
+                Assert.True(Warten(() => fehler != null));
+                Assert.StartsWith("1000: ", fehler);
+                Assert.False(ok);
+            }
+            finally
+            {
+                portal.Stop();
+            }
+        }
+
+        [Fact]
         public void FalschesPasswortZeigtDieFehlermeldung()
         {
             Properties.Settings.Default.Online = true;
