@@ -1339,9 +1339,12 @@ namespace QuavaRo
             string[] kopf = { "Nummer", "Name", "Vorname", "Geburtsdatum", "Geschlecht", "Straße", "PLZ", "Ort", "Staat/Bundesland",
                 "Sichtungskategorie", "Datum", "Uhrzeit", "Sammelplatz", "Transportmittel", "Zielkrankenhaus" };
             // GetErsterEingangDatum and GetErsterEingangUhrzeit throw for a person without an arrival.
-            string[,] daten = Tabelle(kopf, personen, p => new string[] { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
-                p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangDatum(), p.GetErsterEingang().Equals("") ? "" : p.GetErsterEingangUhrzeit(),
-                p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus });
+            string[,] daten = Tabelle(kopf, personen, p =>
+            {
+                bool eingang = !p.GetErsterEingang().Equals("");
+                return new string[] { p.Nummer, p.Name, p.Vorname, p.Geburtsdatum, p.Geschlecht, p.Strasse, p.PLZ, p.Ort, p.StaatBundesland, p.Sichtungskategorie,
+                    eingang ? p.GetErsterEingangDatum() : "", eingang ? p.GetErsterEingangUhrzeit() : "", p.GetAktuellerSammelplatz(), p.Transportmittel, p.Zielkrankenhaus };
+            });
             try
             {
                 CsvExport.CsvSchreiben(daten, datei);
