@@ -115,24 +115,8 @@ namespace QuavaRo.Tests
         public void AnderesPasswortDerStationZeigtDenEntschluesselungsfehler()
         {
             frmMain f = Hauptfenster();
-            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
-            station.Start();
-            try
-            {
-                NetzwerkClient client = new NetzwerkClient();
-                client.Connect("127.0.0.1", 17241);
-                using (TcpClient verbindung = station.AcceptTcpClient())
-                {
-                    byte[] daten = Verschluesseln(new Nachricht() { Nachrichtentyp = "EingangBuchen", Inhalt = NeuePerson("Z1") }, "anderes Passwort");
-                    verbindung.GetStream().Write(daten, 0, daten.Length);
-                    Assert.True(Warten(() => Datastorage.Entschluesselungsfehler));
-                    client.Disconnect();
-                }
-            }
-            finally
-            {
-                station.Stop();
-            }
+            AnDenClient(Verschluesseln(new Nachricht() { Nachrichtentyp = "EingangBuchen", Inhalt = NeuePerson("Z1") }, "anderes Passwort"),
+                () => Assert.True(Warten(() => Datastorage.Entschluesselungsfehler)));
             Assert.Empty(Datastorage.Personen);
             Handler(f, "tmrPing_Tick");
             Assert.True(Feld<Label>(f, "lblEntschluesselungsfehler").Visible);
@@ -142,19 +126,12 @@ namespace QuavaRo.Tests
         public void NachrichtMitFremdemTypLesenWederClientNochServer()
         {
             byte[] daten = Verschluesseln(new Nachricht() { Nachrichtentyp = "Personenliste", Inhalt = new System.Collections.ArrayList { NeuePerson("F1") } }, "geheim");
-            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
-            station.Start();
+            AnDenClient(daten, () => Assert.True(Warten(() => Datastorage.Entschluesselungsfehler)));
+
+            Datastorage.Entschluesselungsfehler = false;
             Assert.True(NetzwerkServer.StartServer(17242));
-            NetzwerkClient client = new NetzwerkClient();
             try
             {
-                client.Connect("127.0.0.1", 17241);
-                using (TcpClient verbindung = station.AcceptTcpClient())
-                {
-                    verbindung.GetStream().Write(daten, 0, daten.Length);
-                    Assert.True(Warten(() => Datastorage.Entschluesselungsfehler));
-                }
-                Datastorage.Entschluesselungsfehler = false;
                 using (TcpClient zumServer = new TcpClient("127.0.0.1", 17242))
                 {
                     zumServer.GetStream().Write(daten, 0, daten.Length);
@@ -163,8 +140,6 @@ namespace QuavaRo.Tests
             }
             finally
             {
-                client.Disconnect();
-                station.Stop();
                 NetzwerkServer.StopServer();
             }
         }
@@ -182,27 +157,12 @@ namespace QuavaRo.Tests
                 abfahrt.Merkmale += "x";
                 erste = Verschluesseln(new Nachricht() { Nachrichtentyp = "AusgangBuchen", Inhalt = abfahrt }, "geheim");
             } while (erste.Length % 1024 == 0 || erste.Length % 1024 > 1000);
-            byte[] daten = erste.Concat(new byte[16]).Concat(Encoding.ASCII.GetBytes("<ETX>")).ToArray();
-
-            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
-            station.Start();
-            NetzwerkClient client = new NetzwerkClient();
-            try
+            AnDenClient(erste.Concat(new byte[16]).Concat(Encoding.ASCII.GetBytes("<ETX>")).ToArray(), () =>
             {
-                client.Connect("127.0.0.1", 17241);
-                using (TcpClient verbindung = station.AcceptTcpClient())
-                {
-                    verbindung.GetStream().Write(daten, 0, daten.Length);
-                    Assert.True(Warten(() => Datastorage.Personen["W1"].Ausgaenge.Count > 0));
-                    Thread.Sleep(300);
-                    Assert.Single(Datastorage.Personen["W1"].Ausgaenge);
-                }
-            }
-            finally
-            {
-                client.Disconnect();
-                station.Stop();
-            }
+                Assert.True(Warten(() => Datastorage.Personen["W1"].Ausgaenge.Count > 0));
+                Thread.Sleep(300);
+                Assert.Single(Datastorage.Personen["W1"].Ausgaenge);
+            });
         }
 
         [Fact]
@@ -300,6 +260,30 @@ namespace QuavaRo.Tests
                 Person gespeichert = Person.DatenbankLadenNachNummer("V1");
                 Assert.Single(gespeichert.Eingaenge);
                 Assert.Single(gespeichert.Ausgaenge);
+            }
+        }
+
+        /// <summary>
+        /// Eine Station, mit der sich ein NetzwerkClient verbunden hat, sendet ihm die Daten; pruefen läuft, solange die Verbindung steht.
+        /// </summary>
+        private static void AnDenClient(byte[] daten, Action pruefen)
+        {
+            TcpListener station = new TcpListener(IPAddress.Loopback, 17241);
+            station.Start();
+            NetzwerkClient client = new NetzwerkClient();
+            try
+            {
+                client.Connect("127.0.0.1", 17241);
+                using (TcpClient verbindung = station.AcceptTcpClient())
+                {
+                    verbindung.GetStream().Write(daten, 0, daten.Length);
+                    pruefen();
+                }
+            }
+            finally
+            {
+                client.Disconnect();
+                station.Stop();
             }
         }
 
