@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SQLite;
 using System.Drawing;
-using System.IO.MemoryMappedFiles;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 
 namespace QuavaRo
