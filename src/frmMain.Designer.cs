@@ -66,8 +66,8 @@ namespace QuavaRo
       personSuchenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
       cSVExportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+      cSVExportAllerSammelplaetzeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       cSVExportAllerRegistrierungenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-      cSVExportAllerRegistrierungenToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
       gSLnetExportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       alleEinträgeExportierenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       neueEinträgeExportierenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -686,7 +686,7 @@ namespace QuavaRo
       // 
       // extrasToolStripMenuItem
       // 
-      extrasToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { personSuchenToolStripMenuItem, toolStripMenuItem2, cSVExportToolStripMenuItem, cSVExportAllerRegistrierungenToolStripMenuItem, cSVExportAllerRegistrierungenToolStripMenuItem1, gSLnetExportToolStripMenuItem, toolStripMenuItem5, listeLeerenToolStripMenuItem, optionenToolStripMenuItem });
+      extrasToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { personSuchenToolStripMenuItem, toolStripMenuItem2, cSVExportToolStripMenuItem, cSVExportAllerSammelplaetzeToolStripMenuItem, cSVExportAllerRegistrierungenToolStripMenuItem, gSLnetExportToolStripMenuItem, toolStripMenuItem5, listeLeerenToolStripMenuItem, optionenToolStripMenuItem });
       extrasToolStripMenuItem.Name = "extrasToolStripMenuItem";
       extrasToolStripMenuItem.Size = new System.Drawing.Size(50, 27);
       extrasToolStripMenuItem.Text = "Extras";
@@ -711,19 +711,19 @@ namespace QuavaRo
       cSVExportToolStripMenuItem.Text = "CSV Export...";
       cSVExportToolStripMenuItem.Click += cSVExportToolStripMenuItem_Click;
       // 
+      // cSVExportAllerSammelplaetzeToolStripMenuItem
+      // 
+      cSVExportAllerSammelplaetzeToolStripMenuItem.Name = "cSVExportAllerSammelplaetzeToolStripMenuItem";
+      cSVExportAllerSammelplaetzeToolStripMenuItem.Size = new System.Drawing.Size(242, 22);
+      cSVExportAllerSammelplaetzeToolStripMenuItem.Text = "CSV Export aller Sammelplätze...";
+      cSVExportAllerSammelplaetzeToolStripMenuItem.Click += cSVExportAllerSammelplaetzeToolStripMenuItem_Click;
+      // 
       // cSVExportAllerRegistrierungenToolStripMenuItem
       // 
       cSVExportAllerRegistrierungenToolStripMenuItem.Name = "cSVExportAllerRegistrierungenToolStripMenuItem";
       cSVExportAllerRegistrierungenToolStripMenuItem.Size = new System.Drawing.Size(242, 22);
-      cSVExportAllerRegistrierungenToolStripMenuItem.Text = "CSV Export aller Sammelplätze...";
-      cSVExportAllerRegistrierungenToolStripMenuItem.Click += cSVExportAllerSammelplaetzeToolStripMenuItem_Click;
-      // 
-      // cSVExportAllerRegistrierungenToolStripMenuItem1
-      // 
-      cSVExportAllerRegistrierungenToolStripMenuItem1.Name = "cSVExportAllerRegistrierungenToolStripMenuItem1";
-      cSVExportAllerRegistrierungenToolStripMenuItem1.Size = new System.Drawing.Size(242, 22);
-      cSVExportAllerRegistrierungenToolStripMenuItem1.Text = "CSV Export aller Registrierungen...";
-      cSVExportAllerRegistrierungenToolStripMenuItem1.Click += cSVExportAllerRegistrierungenToolStripMenuItem1_Click;
+      cSVExportAllerRegistrierungenToolStripMenuItem.Text = "CSV Export aller Registrierungen...";
+      cSVExportAllerRegistrierungenToolStripMenuItem.Click += cSVExportAllerRegistrierungenToolStripMenuItem_Click;
       // 
       // gSLnetExportToolStripMenuItem
       // 
@@ -1808,8 +1808,8 @@ namespace QuavaRo
     private System.Windows.Forms.ToolStripMenuItem personSuchenToolStripMenuItem;
     private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
     private System.Windows.Forms.ToolStripMenuItem cSVExportToolStripMenuItem;
+    private System.Windows.Forms.ToolStripMenuItem cSVExportAllerSammelplaetzeToolStripMenuItem;
     private System.Windows.Forms.ToolStripMenuItem cSVExportAllerRegistrierungenToolStripMenuItem;
-    private System.Windows.Forms.ToolStripMenuItem cSVExportAllerRegistrierungenToolStripMenuItem1;
     private System.Windows.Forms.ToolStripMenuItem gSLnetExportToolStripMenuItem;
     private System.Windows.Forms.ToolStripMenuItem alleEinträgeExportierenToolStripMenuItem;
     private System.Windows.Forms.ToolStripMenuItem neueEinträgeExportierenToolStripMenuItem;

@@ -577,7 +577,7 @@ namespace QuavaRo
             }
         }
 
-        private void cSVExportAllerRegistrierungenToolStripMenuItem1_Click(object sender, EventArgs e)
+        private void cSVExportAllerRegistrierungenToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (DialogResult.OK.Equals(sfdCsvExport.ShowDialog()))
             {
