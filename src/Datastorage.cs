@@ -1002,8 +1002,8 @@ namespace QuavaRo
                         System.IO.FileStream filestream = new System.IO.FileStream(Datastorage.WorkPath + "\\quavaro2.xml", System.IO.FileMode.Open);
                         String Inhalt = new System.IO.StreamReader(filestream).ReadToEnd();
                         filestream.Close();
-                        String Inhaltcrypt = Crypt.DecryptString(Inhalt, Properties.Settings.Default.Passwort);
-                        System.IO.MemoryStream memorystream = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(Inhaltcrypt));
+                        String InhaltEntschluesselt = Crypt.DecryptString(Inhalt, Properties.Settings.Default.Passwort);
+                        System.IO.MemoryStream memorystream = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(InhaltEntschluesselt));
                         pers = (List<Person>)serialize.Deserialize(memorystream);
                         if (pers.Count > 0)
                             ret = true;
@@ -1087,8 +1087,8 @@ namespace QuavaRo
                     System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open);
                     String Inhalt = new System.IO.StreamReader(filestream).ReadToEnd();
                     filestream.Close();
-                    String Inhaltcrypt = Crypt.DecryptString(Inhalt, Properties.Settings.Default.Passwort);
-                    System.IO.MemoryStream memorystream = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(Inhaltcrypt));
+                    String InhaltEntschluesselt = Crypt.DecryptString(Inhalt, Properties.Settings.Default.Passwort);
+                    System.IO.MemoryStream memorystream = new System.IO.MemoryStream(Encoding.UTF8.GetBytes(InhaltEntschluesselt));
                     pers = (List<Person>)serialize.Deserialize(memorystream);
                     foreach (Person person in pers)
                     {
@@ -1259,21 +1259,21 @@ namespace QuavaRo
         /// <returns></returns>
         public static List<String> KrankenhaeuserLadenAusDatei(String Datei)
         {
-            List<String> rm = new List<String>();
+            List<String> krankenhaeuser = new List<String>();
             try
             {
                 if (System.IO.File.Exists(Datei))
                 {
                     System.IO.FileStream filestream = new System.IO.FileStream(Datei, System.IO.FileMode.Open);
                     XmlSerializer serialize = new XmlSerializer(typeof(List<String>));
-                    rm = (List<String>)serialize.Deserialize(filestream);
+                    krankenhaeuser = (List<String>)serialize.Deserialize(filestream);
                     filestream.Close();
                 }
             }
             catch (Exception)
             {
             }
-            return rm;
+            return krankenhaeuser;
         }
 
         public static void KrankenhaeuserLaden()

@@ -54,9 +54,7 @@ namespace QuavaRo
         /// </summary>
         public string GetAktuellerSammelplatz(Boolean LeerBeiAusgang)
         {
-            // Despite its name, this holds the arrival point first and is overwritten by a later
-            // departure's point.
-            string EingangLetzterAusgang = "";
+            string aktuellerSammelplatz = "";
             DateTime letzterEingang = DateTime.Parse("01.01.0001 00:00:00");
             DateTime letzterAusgang = DateTime.Parse("01.01.0001 00:00:00");
             DateTime ausgangszeit = DateTime.Parse("01.01.0001 00:00:00");
@@ -70,7 +68,7 @@ namespace QuavaRo
                 if (letzterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
                 {
                     DateTime.TryParse(eingang.Eingangzeit, out letzterEingang);
-                    EingangLetzterAusgang = eingang.Sammelplatz;
+                    aktuellerSammelplatz = eingang.Sammelplatz;
                 }
                 else
                 {
@@ -78,7 +76,7 @@ namespace QuavaRo
                     if(eingangszeit > letzterEingang)
                     {
                         letzterEingang = eingangszeit;
-                        EingangLetzterAusgang = eingang.Sammelplatz;
+                        aktuellerSammelplatz = eingang.Sammelplatz;
                     }
                 }
             }
@@ -95,7 +93,7 @@ namespace QuavaRo
                     if (letzterAusgang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
                     {
                         DateTime.TryParse(ausgang.Ausgangszeit, out letzterAusgang);
-                        EingangLetzterAusgang = ausgang.Sammelplatz;
+                        aktuellerSammelplatz = ausgang.Sammelplatz;
                     }
                     else
                     {
@@ -103,7 +101,7 @@ namespace QuavaRo
                         if (ausgangszeit > letzterAusgang)
                         {
                             letzterAusgang = ausgangszeit;
-                            EingangLetzterAusgang = ausgang.Sammelplatz;
+                            aktuellerSammelplatz = ausgang.Sammelplatz;
                         }
                     }
                 }
@@ -117,10 +115,10 @@ namespace QuavaRo
                 && !GetLetzterAusgang().Equals("") 
                 && DateTime.Parse(GetLetzterAusgang()) > DateTime.Parse(GetLetzterEingang()))
             {
-                EingangLetzterAusgang = "";
+                aktuellerSammelplatz = "";
             }
 
-            return EingangLetzterAusgang;
+            return aktuellerSammelplatz;
         }
 
         /// <summary>

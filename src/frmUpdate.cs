@@ -44,7 +44,7 @@ namespace QuavaRo {
         }
 
         private void Check() {
-            String getVersionXML = "";
+            String versionText = "";
 
             lblStatus.Text = "Prüfe auf neue Version...";
             pgbStatus.Style = ProgressBarStyle.Marquee;
@@ -63,16 +63,16 @@ namespace QuavaRo {
                 request.MediaType = "HTTP/1.1";
                 
                 using (StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8)) {
-                    getVersionXML = sr.ReadToEnd();
+                    versionText = sr.ReadToEnd();
                 }
 
-                Version v2 = new Version(getVersionXML);
-                Version v1 = Assembly.GetExecutingAssembly().GetName().Version;
+                Version versionOnline = new Version(versionText);
+                Version versionLokal = Assembly.GetExecutingAssembly().GetName().Version;
 
-                if(v2 > v1) {
+                if(versionOnline > versionLokal) {
                     _NeueVersionOnline = true;
                     pgbStatus.Visible = false;
-                    lblStatus.Text = "QuavaRo " + getVersionXML + " ist verfügbar. Sie benutzen QuavaRo " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + ".";
+                    lblStatus.Text = "QuavaRo " + versionText + " ist verfügbar. Sie benutzen QuavaRo " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + ".";
                     btnAktion.Visible = false;
                     btnInstallieren.Visible = true;
                 } else {
@@ -92,7 +92,7 @@ namespace QuavaRo {
         }
 
         internal void CheckVersion() {
-            String getVersionXML = "";
+            String versionText = "";
 
             try {
                 ServicePointManager.Expect100Continue = true;
@@ -106,13 +106,13 @@ namespace QuavaRo {
                 request.MediaType = "HTTP/1.1";
 
                 using (StreamReader sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream(), Encoding.UTF8)) {
-                    getVersionXML = sr.ReadToEnd();
+                    versionText = sr.ReadToEnd();
                 }
 
-                Version v2 = new Version(getVersionXML);
-                Version v1 = Assembly.GetExecutingAssembly().GetName().Version;
+                Version versionOnline = new Version(versionText);
+                Version versionLokal = Assembly.GetExecutingAssembly().GetName().Version;
 
-                if(v2 > v1) {
+                if(versionOnline > versionLokal) {
                     OnNeueVersionGefunden();
                 }
             } catch(Exception myException) {
