@@ -226,14 +226,14 @@ namespace QuavaRo
                         workerSockets.Add(IPEndpoint, theSockId);
                     }
                     Logging.Debug("NetzwerkServer", "OnClientConnect", "Client " + IPEndpoint + " verbunden.");
-                    List<Person> ar = new List<Person>();
+                    List<Person> personen = new List<Person>();
                     try
                     {
-                        ar = new List<Person>(Datastorage.Personen.Values);
+                        personen = new List<Person>(Datastorage.Personen.Values);
                     }
                     catch (Exception) { }
                     //Personenliste absenden
-                    SendData(new Nachricht() { Nachrichtentyp = "Personenliste", Empfaenger = IPEndpoint, Sender = GetIPAddress(), Inhalt = ar });
+                    SendData(new Nachricht() { Nachrichtentyp = "Personenliste", Empfaenger = IPEndpoint, Sender = GetIPAddress(), Inhalt = personen });
                     OnClientConnected(IPEndpoint);
                     //begin receiving the data on the packet that has just been received
                     WaitForData(theSockId.socket);

@@ -28,9 +28,9 @@ namespace QuavaRo
             // Next(1, 3) yields 1 or 2, so the next tick comes after 300 or 600 ms.
             tmrDebug.Interval = (new System.Random().Next(1, 3) * 300);
             Person p = new Person();
-            Eingang s = new Eingang();
-            s.Sammelplatz = tstbSammelplatz.Text;
-            s.Eingangzeit = DateTime.Now.ToString();
+            Eingang eingang = new Eingang();
+            eingang.Sammelplatz = tstbSammelplatz.Text;
+            eingang.Eingangzeit = DateTime.Now.ToString();
             // The number is taken before the counter is advanced. When this station runs the
             // server, the advanced counter is sent to every client.
             p.Nummer = GetAutonummer();
@@ -78,7 +78,7 @@ namespace QuavaRo
             p.Merkmale = RandomString(8, false);
             p.Fachrichtung = "";
             p.Intubiert = "false";
-            p.Eingaenge.Add(s);
+            p.Eingaenge.Add(eingang);
             if (!selSichtungskategorie.Text.Equals(""))
             {
                 p.Sichtungskategorie = selSichtungskategorie.Text;
@@ -251,8 +251,8 @@ namespace QuavaRo
                 Logging.Debug("frmMain", "tmrDatenabgleich_Tick", "Datenabgleich mit " + NetzwerkServer.Count.ToString() + " Clients");
                 // The values are copied into a new list, so the message carries the persons
                 // present at this moment.
-                List<Person> pv = new List<Person>(Datastorage.Personen.Values);
-                NetzwerkServer.SendToAllClients(new Nachricht() { Sender = NetzwerkServer.GetIPAddress(), Nachrichtentyp = "Personenliste", Inhalt = pv });
+                List<Person> personen = new List<Person>(Datastorage.Personen.Values);
+                NetzwerkServer.SendToAllClients(new Nachricht() { Sender = NetzwerkServer.GetIPAddress(), Nachrichtentyp = "Personenliste", Inhalt = personen });
             }
             catch (Exception ex)
             {
@@ -382,43 +382,43 @@ namespace QuavaRo
                     string nr = lsvPersonen.SelectedItems[0].Name;
                     if(Datastorage.Personen.ContainsKey(nr))
                     {
-                        Person x = new Person();
-                        x.AusgangszeitManuell = Datastorage.Personen[nr].AusgangszeitManuell;
-                        x.Fachrichtung = Datastorage.Personen[nr].Fachrichtung;
-                        x.Geburtsdatum = Datastorage.Personen[nr].Geburtsdatum;
-                        x.Geschlecht = Datastorage.Personen[nr].Geschlecht;
-                        x.GSLnetExport = Datastorage.Personen[nr].GSLnetExport;
-                        x.Intubiert = Datastorage.Personen[nr].Intubiert;
-                        x.Merkmale = Datastorage.Personen[nr].Merkmale;
-                        x.Name = Datastorage.Personen[nr].Name;
-                        x.Nummer = Datastorage.Personen[nr].Nummer;
-                        x.Ort = Datastorage.Personen[nr].Ort;
-                        x.PLZ = Datastorage.Personen[nr].PLZ;
-                        x.Sichtungskategorie = Datastorage.Personen[nr].Sichtungskategorie;
-                        x.StaatBundesland = Datastorage.Personen[nr].StaatBundesland;
-                        x.Strasse = Datastorage.Personen[nr].Strasse;
-                        x.Transportmittel = Datastorage.Personen[nr].Transportmittel;
-                        x.Transportnummer = Datastorage.Personen[nr].Transportnummer;
-                        x.Vorname = Datastorage.Personen[nr].Vorname;
-                        x.Zielkrankenhaus = Datastorage.Personen[nr].Zielkrankenhaus;
-                        x.Geloescht = true;
+                        Person kopie = new Person();
+                        kopie.AusgangszeitManuell = Datastorage.Personen[nr].AusgangszeitManuell;
+                        kopie.Fachrichtung = Datastorage.Personen[nr].Fachrichtung;
+                        kopie.Geburtsdatum = Datastorage.Personen[nr].Geburtsdatum;
+                        kopie.Geschlecht = Datastorage.Personen[nr].Geschlecht;
+                        kopie.GSLnetExport = Datastorage.Personen[nr].GSLnetExport;
+                        kopie.Intubiert = Datastorage.Personen[nr].Intubiert;
+                        kopie.Merkmale = Datastorage.Personen[nr].Merkmale;
+                        kopie.Name = Datastorage.Personen[nr].Name;
+                        kopie.Nummer = Datastorage.Personen[nr].Nummer;
+                        kopie.Ort = Datastorage.Personen[nr].Ort;
+                        kopie.PLZ = Datastorage.Personen[nr].PLZ;
+                        kopie.Sichtungskategorie = Datastorage.Personen[nr].Sichtungskategorie;
+                        kopie.StaatBundesland = Datastorage.Personen[nr].StaatBundesland;
+                        kopie.Strasse = Datastorage.Personen[nr].Strasse;
+                        kopie.Transportmittel = Datastorage.Personen[nr].Transportmittel;
+                        kopie.Transportnummer = Datastorage.Personen[nr].Transportnummer;
+                        kopie.Vorname = Datastorage.Personen[nr].Vorname;
+                        kopie.Zielkrankenhaus = Datastorage.Personen[nr].Zielkrankenhaus;
+                        kopie.Geloescht = true;
                         // Entries and departures are copied into new objects too, so the flagged
                         // copy holds no list items shared with the stored person.
-                        foreach(Ausgang a in Datastorage.Personen[nr].Ausgaenge)
+                        foreach(Ausgang ausgang in Datastorage.Personen[nr].Ausgaenge)
                         {
-                            Ausgang at = new Ausgang();
-                            at.Ausgangszeit = a.Ausgangszeit;
-                            at.Sammelplatz = a.Sammelplatz;
-                            x.Ausgaenge.Add(at);
+                            Ausgang ausgangKopie = new Ausgang();
+                            ausgangKopie.Ausgangszeit = ausgang.Ausgangszeit;
+                            ausgangKopie.Sammelplatz = ausgang.Sammelplatz;
+                            kopie.Ausgaenge.Add(ausgangKopie);
                         }
-                        foreach(Eingang s in Datastorage.Personen[nr].Eingaenge)
+                        foreach(Eingang eingang in Datastorage.Personen[nr].Eingaenge)
                         {
-                            Eingang se = new Eingang();
-                            se.Eingangzeit = s.Eingangzeit;
-                            se.Sammelplatz = s.Sammelplatz;
-                            x.Eingaenge.Add(se);
+                            Eingang eingangKopie = new Eingang();
+                            eingangKopie.Eingangzeit = eingang.Eingangzeit;
+                            eingangKopie.Sammelplatz = eingang.Sammelplatz;
+                            kopie.Eingaenge.Add(eingangKopie);
                         }
-                    Datastorage.Aktualisieren(x, true, true);
+                    Datastorage.Aktualisieren(kopie, true, true);
                     }
                 }
             }
