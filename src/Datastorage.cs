@@ -235,7 +235,7 @@ namespace QuavaRo
             // only shows that the directory's ACL can be read; it does not test writing.
             try
             {
-                System.Security.AccessControl.DirectorySecurity Directoryrights = System.IO.Directory.GetAccessControl(Pfad);
+                System.IO.Directory.GetAccessControl(Pfad);
                 return true;
             }
             catch (System.UnauthorizedAccessException)

@@ -111,7 +111,7 @@ namespace QuavaRo
 
         private void packetReceive()
         {
-            EndPoint ep = (EndPoint)multiep;
+            EndPoint ep = multiep;
             byte[] data = new byte[iLength];
             while (true)
             {
@@ -125,7 +125,7 @@ namespace QuavaRo
 
         private void packetReceiveObject()
         {
-            EndPoint ep = (EndPoint)multiep;
+            EndPoint ep = multiep;
             byte[] data = new byte[iLength];
             object Ergebnis = new object();
             while (true)

@@ -232,7 +232,7 @@ namespace QuavaRo
                                 tdsEncryption.Mode = CipherMode.ECB;
                                 tdsEncryption.Padding = PaddingMode.PKCS7;
 
-                                using (var crypt = new CryptoStream(new MemoryStream((byte[])temp), tdsEncryption.CreateDecryptor(), CryptoStreamMode.Read))
+                                using (var crypt = new CryptoStream(new MemoryStream(temp), tdsEncryption.CreateDecryptor(), CryptoStreamMode.Read))
                                 {
                                     try
                                     {
@@ -316,7 +316,7 @@ namespace QuavaRo
                 tdsEncryption.Mode = CipherMode.ECB;
                 tdsEncryption.Padding = PaddingMode.PKCS7;
 
-                using (var crypt2 = new CryptoStream((Stream)buffer, tdsEncryption.CreateEncryptor(), CryptoStreamMode.Write))
+                using (var crypt2 = new CryptoStream(buffer, tdsEncryption.CreateEncryptor(), CryptoStreamMode.Write))
                 {
                     formatter.Serialize(crypt2, nachricht);
                     crypt2.Close();
@@ -351,7 +351,7 @@ namespace QuavaRo
             }
             catch (Exception e)
             {
-                Logging.Debug("NetzwerkClient", "SendCallback", ""+ e.ToString());
+                Logging.Debug("NetzwerkClient", "SendCallback", e.ToString());
                 OnConnectionClosed(ServerIP);
             }
         }
@@ -439,7 +439,7 @@ namespace QuavaRo
             }
             catch (Exception ex)
             {
-                Logging.Error("NetzwerkClient", "ProcessData", ""+ex.ToString());
+                Logging.Error("NetzwerkClient", "ProcessData", ex.ToString());
             }
         }
     }

@@ -438,7 +438,7 @@ namespace QuavaRo
                         {
                             foreach (KeyValuePair<string, SocketPacket> kvp in workerSockets)
                             {
-                                if (kvp.Value.Equals((SocketPacket)asyn.AsyncState))
+                                if (kvp.Value.Equals(asyn.AsyncState))
                                 {
                                     IpEndpointTemp = kvp.Key;
                                     break;

@@ -292,7 +292,7 @@ namespace QuavaRo
                                 "merkmale, transportnummer, ausgangszeit_manuell, gslnet_export, geloescht " +
                                 "FROM personen " + whereFilter;
 
-                    using (SQLiteCommand Command = new SQLiteCommand(sql.ToString(), DBConnection))
+                    using (SQLiteCommand Command = new SQLiteCommand(sql, DBConnection))
                     {
                         foreach (DatabaseApi.DbParameter parameter in parameters)
                         {
