@@ -469,7 +469,7 @@ namespace QuavaRo
                 if (!IPEndpoint.Equals(""))
                 {
                     Logging.Debug("Server", "ReceivingData [12]", "ERROR_CODE: " + se.ErrorCode.ToString());
-                    if (se.ErrorCode == 10054)
+                    if (se.ErrorCode == (int)SocketError.ConnectionReset)
                     {
                         Logging.Debug("Server", "ReceivingData [13]", "Close auf " + IPEndpoint + " anwenden.\n\n" + se.ToString());
                         try
@@ -484,7 +484,7 @@ namespace QuavaRo
                         }
                         catch (Exception ex) { Logging.Debug("Server", "ReceivingData [16]", ex.ToString()); }
                     }
-                    else if (se.ErrorCode.Equals(10050) || se.ErrorCode.Equals(10051) || se.ErrorCode.Equals(10052))
+                    else if (se.ErrorCode.Equals((int)SocketError.NetworkDown) || se.ErrorCode.Equals((int)SocketError.NetworkUnreachable) || se.ErrorCode.Equals((int)SocketError.NetworkReset))
                     {
                         Logging.Debug("Server", "OnDataReceived [17]", se.ErrorCode.ToString() + " - Interface down. Restarting Socket - " + se.ToString());
                         OnInterfaceDown();
@@ -557,7 +557,7 @@ namespace QuavaRo
             }
             catch (SocketException sockEx)
             {
-                if (sockEx.ErrorCode.Equals(10050) || sockEx.ErrorCode.Equals(10051) || sockEx.ErrorCode.Equals(10052))
+                if (sockEx.ErrorCode.Equals((int)SocketError.NetworkDown) || sockEx.ErrorCode.Equals((int)SocketError.NetworkUnreachable) || sockEx.ErrorCode.Equals((int)SocketError.NetworkReset))
                 {
                     Logging.Debug("NetzwerkServer", "SendData [17]", sockEx.ErrorCode.ToString() + " - Interface down. Restarting Socket - " + sockEx.ToString());
                     OnInterfaceDown();
@@ -595,7 +595,7 @@ namespace QuavaRo
             }
             catch (SocketException sockEx)
             {
-                if (sockEx.ErrorCode.Equals(10050) || sockEx.ErrorCode.Equals(10051) || sockEx.ErrorCode.Equals(10052))
+                if (sockEx.ErrorCode.Equals((int)SocketError.NetworkDown) || sockEx.ErrorCode.Equals((int)SocketError.NetworkUnreachable) || sockEx.ErrorCode.Equals((int)SocketError.NetworkReset))
                 {
                     Logging.Debug("NetzwerkServer", "SendData [17]", sockEx.ErrorCode.ToString() + " - Interface down. Restarting Socket - " + sockEx.ToString());
                     OnInterfaceDown();
