@@ -1374,9 +1374,8 @@ namespace QuavaRo
             {
                 DateTime LetzterEinWert;
                 DateTime AusgangWert;
-                // DateTime.MinValue written as a string is used as the "no time yet" marker
-                // throughout; parsing it depends on the culture's date format.
-                DateTime AusgangWertMax = DateTime.Parse("01.01.0001 00:00:00");
+                // DateTime.MinValue is used as the "no time yet" marker throughout.
+                DateTime AusgangWertMax = DateTime.MinValue;
                 Boolean transportiert = false;
                 Boolean Eintrag = false;
                 // Iterates over a snapshot copy of the values so that changes to Personen during
@@ -1389,7 +1388,7 @@ namespace QuavaRo
                         continue;
 
                     //reset
-                    AusgangWertMax = DateTime.Parse("01.01.0001 00:00:00");
+                    AusgangWertMax = DateTime.MinValue;
                     transportiert = false;
                     Eintrag = false;
                     status.PersonenGesamt += 1;
@@ -1424,14 +1423,14 @@ namespace QuavaRo
                     }
 
                     //Man versucht in der Einlaufzeit die neueste Zeit zu finden
-                    DateTime ZeitWert = DateTime.Parse("01.01.0001 00:00:00");
+                    DateTime ZeitWert = DateTime.MinValue;
 
                     foreach (Eingang eingang in person.Eingaenge)
                     {
                         // The first entry time that parses becomes the starting value. Later
                         // entries replace it only when they are newer. An unparsable entry time
                         // leaves MinValue, so any parsable exit counts as a departure.
-                        if (ZeitWert.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                        if (ZeitWert.Equals(DateTime.MinValue))
                             DateTime.TryParse(eingang.Eingangzeit, out ZeitWert);
                         else
                         {
@@ -1441,7 +1440,7 @@ namespace QuavaRo
                         }
                     }
 
-                    AusgangWertMax = DateTime.Parse("01.01.0001 00:00:00");
+                    AusgangWertMax = DateTime.MinValue;
                     foreach (Ausgang ausgang in person.Ausgaenge)
                     {
                         DateTime.TryParse(ausgang.Ausgangszeit, out AusgangWert);

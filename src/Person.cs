@@ -34,7 +34,7 @@ namespace QuavaRo
         /// The default is DateTime.MinValue rendered in the current culture. Callers that test for
         /// "no manual departure time" must compare against that same rendering.
         /// </summary>
-        public string AusgangszeitManuell { get; set; } = DateTime.Parse("01.01.0001 00:00:00").ToString();
+        public string AusgangszeitManuell { get; set; } = DateTime.MinValue.ToString();
         public bool GSLnetExport { get; set; } = false;
         public bool Geloescht { get; set; } = false;
 
@@ -55,17 +55,17 @@ namespace QuavaRo
         public string GetAktuellerSammelplatz(Boolean LeerBeiAusgang)
         {
             string aktuellerSammelplatz = "";
-            DateTime letzterEingang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime letzterAusgang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime ausgangszeit = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime eingangszeit = DateTime.Parse("01.01.0001 00:00:00");
+            DateTime letzterEingang = DateTime.MinValue;
+            DateTime letzterAusgang = DateTime.MinValue;
+            DateTime ausgangszeit = DateTime.MinValue;
+            DateTime eingangszeit = DateTime.MinValue;
 
             // DateTime.MinValue marks "nothing found yet". An unparsable Eingangzeit leaves
             // MinValue after TryParse, so the next entry is taken as the first one again.
             foreach (Eingang eingang in Eingaenge)
             {
                 // Ersten Eintrag setzen
-                if (letzterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                if (letzterEingang.Equals(DateTime.MinValue))
                 {
                     DateTime.TryParse(eingang.Eingangzeit, out letzterEingang);
                     aktuellerSammelplatz = eingang.Sammelplatz;
@@ -90,7 +90,7 @@ namespace QuavaRo
                 if (ausgangszeit > letzterEingang)
                 {
                     // Ersten Eintrag setzen
-                    if (letzterAusgang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                    if (letzterAusgang.Equals(DateTime.MinValue))
                     {
                         DateTime.TryParse(ausgang.Ausgangszeit, out letzterAusgang);
                         aktuellerSammelplatz = ausgang.Sammelplatz;
@@ -129,13 +129,13 @@ namespace QuavaRo
         {
             string LetzterEingang = "";
 
-            DateTime letzterEingang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime eingangszeit = DateTime.Parse("01.01.0001 00:00:00");
+            DateTime letzterEingang = DateTime.MinValue;
+            DateTime eingangszeit = DateTime.MinValue;
 
             foreach (Eingang eingang in Eingaenge)
             {
                 // Ersten Eintrag setzen
-                if (letzterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                if (letzterEingang.Equals(DateTime.MinValue))
                 {
                     DateTime.TryParse(eingang.Eingangzeit, out letzterEingang);
                 }
@@ -149,7 +149,7 @@ namespace QuavaRo
                 }
             }
 
-            if (!letzterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+            if (!letzterEingang.Equals(DateTime.MinValue))
             {
                 LetzterEingang = letzterEingang.ToString();
             }
@@ -165,13 +165,13 @@ namespace QuavaRo
         {
             string ErsterEingang = "";
 
-            DateTime ersterEingang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime eingangszeit = DateTime.Parse("01.01.0001 00:00:00");
+            DateTime ersterEingang = DateTime.MinValue;
+            DateTime eingangszeit = DateTime.MinValue;
 
             foreach (Eingang eingang in Eingaenge)
             {
                 // Ersten Eintrag setzen
-                if (ersterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                if (ersterEingang.Equals(DateTime.MinValue))
                 {
                     DateTime.TryParse(eingang.Eingangzeit, out ersterEingang);
                 }
@@ -185,7 +185,7 @@ namespace QuavaRo
                 }
             }
 
-            if (!ersterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+            if (!ersterEingang.Equals(DateTime.MinValue))
             {
                 // For example, 05.03.2024 14:07:09. The date is characters 0–9 and the time is
                 // characters 11–18.
@@ -220,15 +220,15 @@ namespace QuavaRo
         {
             string letzterAusgang = "";
 
-            DateTime tempLetzterEingang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime tempLetzterAusgang = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime ausgangszeit = DateTime.Parse("01.01.0001 00:00:00");
-            DateTime eingangszeit = DateTime.Parse("01.01.0001 00:00:00");
+            DateTime tempLetzterEingang = DateTime.MinValue;
+            DateTime tempLetzterAusgang = DateTime.MinValue;
+            DateTime ausgangszeit = DateTime.MinValue;
+            DateTime eingangszeit = DateTime.MinValue;
 
             foreach (Eingang eingang in Eingaenge)
             {
                 // Ersten Eintrag setzen
-                if (tempLetzterEingang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                if (tempLetzterEingang.Equals(DateTime.MinValue))
                 {
                     DateTime.TryParse(eingang.Eingangzeit, out tempLetzterEingang);
                 }
@@ -250,7 +250,7 @@ namespace QuavaRo
                 if (ausgangszeit > tempLetzterEingang)
                 {
                     // Ersten Eintrag setzen
-                    if (tempLetzterAusgang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+                    if (tempLetzterAusgang.Equals(DateTime.MinValue))
                     {
                         DateTime.TryParse(ausgang.Ausgangszeit, out tempLetzterAusgang);
                     }
@@ -264,7 +264,7 @@ namespace QuavaRo
                 }
             }
 
-            if (!tempLetzterAusgang.Equals(DateTime.Parse("01.01.0001 00:00:00")))
+            if (!tempLetzterAusgang.Equals(DateTime.MinValue))
             {
                 letzterAusgang = tempLetzterAusgang.ToString();
             }
