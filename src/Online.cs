@@ -339,10 +339,6 @@ namespace QuavaRo
 
         internal void EinsatzAnlegen(Einsatz einsatz)
         {
-            Person[] personen = new Person[Datastorage.Personen.Count];
-            Datastorage.StatusAktualisieren();
-            Datastorage.Personen.Values.CopyTo(personen, 0);
-
             StringBuilder sb = new StringBuilder();
             using (JsonWriter writer = new JsonTextWriter(new StringWriter(sb)))
             {
