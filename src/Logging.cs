@@ -42,15 +42,15 @@ namespace QuavaRo
 
             try
             {
-                string Logging = System.DateTime.Now.ToString() + " | " + Typ + " | " + Klasse + " | " + Funktion + " | " + Message;
-                OnNewMessage(Logging);
-                System.Console.WriteLine(Logging);
+                string Eintrag = System.DateTime.Now.ToString() + " | " + Typ + " | " + Klasse + " | " + Funktion + " | " + Message;
+                OnNewMessage(Eintrag);
+                System.Console.WriteLine(Eintrag);
 
                 // Empfangs-Threads und Oberfläche schreiben nacheinander, nicht gleichzeitig
                 lock (LockObject)
                 {
                     StreamWriter sw = new StreamWriter(Datastorage.WorkPath + @"\Logging.txt", true);     // true = appand es kommt nichts weg. So kann der Client gut mitlesen
-                    sw.WriteLine(Logging.Replace("\r", " /").Replace("\n", " \\"));
+                    sw.WriteLine(Eintrag.Replace("\r", " /").Replace("\n", " \\"));
                     sw.Close();
                 }
             }
