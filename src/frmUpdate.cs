@@ -72,12 +72,12 @@ namespace QuavaRo {
                 if(versionOnline > versionLokal) {
                     _NeueVersionOnline = true;
                     pgbStatus.Visible = false;
-                    lblStatus.Text = "QuavaRo " + versionText + " ist verfügbar. Sie benutzen QuavaRo " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + ".";
+                    lblStatus.Text = "QuavaRo " + versionText + " ist verfügbar. Sie benutzen QuavaRo " + versionLokal.ToString() + ".";
                     btnAktion.Visible = false;
                     btnInstallieren.Visible = true;
                 } else {
                     pgbStatus.Visible = false;
-                    lblStatus.Text = "QuavaRo " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + " ist die aktuellste Version.";
+                    lblStatus.Text = "QuavaRo " + versionLokal.ToString() + " ist die aktuellste Version.";
                     btnAktion.Visible = false;
                     btnSchliessen.Text = "Schließen";
                     btnSchliessen.Visible = true;
